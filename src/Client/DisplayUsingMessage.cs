@@ -1,0 +1,9 @@
+using Mirror;
+
+namespace FacilityManager.Client
+{
+    public struct DisplayUsingMessage : NetworkMessage
+    {
+        public UseItemType Type;
+    }
+}

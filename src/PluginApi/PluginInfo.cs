@@ -1,0 +1,9 @@
+namespace FacilityManager.PluginApi
+{
+    public struct PluginInfo
+    {
+        public int ApiCompatibilityLevel;
+
+        public string Name;
+    }
+}
