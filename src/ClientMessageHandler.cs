@@ -1,3 +1,4 @@
+using FacilityManager;
 using FacilityManager.Client;
 using FacilityManager.UI;
 using FacilityManager.Utils;

@@ -29,7 +29,7 @@ namespace FacilityManager.Behaviours
         public override void OnInteract(Item heldItem, LivingPlayer interacter)
         {
             // SCP players never use a keycard. Whether they get in depends only on scpCanInteract.
-            if (interacter.Type == PlayerType.SCP)
+            if (interacter.Type == PlayerType.Scp)
             {
                 if (scpCanInteract)
                 {

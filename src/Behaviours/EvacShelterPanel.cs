@@ -10,7 +10,7 @@ namespace FacilityManager.Behaviours
     /// </summary>
     public class EvacShelterPanel : NetworkBehaviour
     {
-        private enum State : int
+        public enum State : int
         {
             Locked,
             Emergency,

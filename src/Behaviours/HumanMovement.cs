@@ -20,7 +20,7 @@ namespace FacilityManager.Behaviours
         {
             base.OnStartClient();
             _livingPlayer = GetComponent<LivingPlayer>();
-            EventBus.Subscribe(EventBus.Type.PlayerDespawned, OnPlayerDespawned);
+            EventBus.Subscribe(Client.EventId.PlayerDespawned, OnPlayerDespawned);
         }
 
         public override void OnStopClient()
@@ -29,7 +29,7 @@ namespace FacilityManager.Behaviours
             // Visibility is restored on stop and on despawn so a hidden model does not stay hidden
             // for other roles.
             RagdollBehaviour.SetVisibility(true);
-            EventBus.Unsubscribe(EventBus.Type.PlayerDespawned, OnPlayerDespawned);
+            EventBus.Unsubscribe(Client.EventId.PlayerDespawned, OnPlayerDespawned);
         }
 
         protected override void Update()

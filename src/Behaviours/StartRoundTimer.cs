@@ -34,7 +34,7 @@ namespace FacilityManager.Behaviours
         /// </summary>
         private void OnMembersChanged(int connectionId)
         {
-            if (Game.Session.State != SessionState.Waiting)
+            if (Game.Session.State != SessionState.WaitingForPlayers)
                 return;
 
             if (Game.Session.MembersCount <= 1)

@@ -274,14 +274,14 @@ namespace Mirror
         /// Username is read before GameVersion. Both are strings, so reversing the order on one
         /// side would decode without error but swap the two values.
         /// </summary>
-        public static global::Mirror.FacilityManager.AdvancedAuthenticator.AuthRequestMessage _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthRequestMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.AdvancedAuthenticator.AuthRequestMessage {
+        public static global::FacilityManager.AdvancedAuthenticator.AuthRequestMessage _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthRequestMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.AdvancedAuthenticator.AuthRequestMessage {
                 Username = reader.ReadString(),
                 GameVersion = reader.ReadString()
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthRequestMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.AdvancedAuthenticator.AuthRequestMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthRequestMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.AdvancedAuthenticator.AuthRequestMessage value) {
             writer.WriteString(value.Username);
             writer.WriteString(value.GameVersion);
         }
@@ -289,8 +289,8 @@ namespace Mirror
         /// <summary>
         /// The response consists only of its type, sent as a four-byte int.
         /// </summary>
-        public static global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseMessage _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseMessage {
+        public static global::FacilityManager.AdvancedAuthenticator.AuthResponseMessage _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.AdvancedAuthenticator.AuthResponseMessage {
                 Type = _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(reader)
             };
         }
@@ -299,15 +299,15 @@ namespace Mirror
         /// The int cast performs no range check, so an unknown value from the peer becomes an
         /// undefined AuthResponseType rather than causing a failure.
         /// </summary>
-        public static global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseType _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseType)reader.ReadInt();
+        public static global::FacilityManager.AdvancedAuthenticator.AuthResponseType _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.AdvancedAuthenticator.AuthResponseType)reader.ReadInt();
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.AdvancedAuthenticator.AuthResponseMessage value) {
             _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(writer, value.Type);
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(global::Mirror.NetworkWriter writer, global::FacilityManager.AdvancedAuthenticator.AuthResponseType value) {
             writer.WriteInt((int)value);
         }
 
@@ -316,8 +316,8 @@ namespace Mirror
         /// array. The array comes last, and the whole layout must match
         /// _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage.
         /// </summary>
-        public static global::Mirror.FacilityManager.Server.AdminPanel.RequestMessage _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Server.AdminPanel.RequestMessage {
+        public static global::FacilityManager.Server.AdminPanel.RequestMessage _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Server.AdminPanel.RequestMessage {
                 Type = _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(reader),
                 TargetPlayer = reader.ReadInt(),
                 Content = reader.ReadString(),
@@ -329,8 +329,8 @@ namespace Mirror
         /// The cast accepts any int, so a value outside the RequestType members arrives as an
         /// undefined enum value. The receiver has to be prepared for that.
         /// </summary>
-        public static global::Mirror.FacilityManager.Server.AdminPanel.RequestType _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.Server.AdminPanel.RequestType)reader.ReadInt();
+        public static global::FacilityManager.Server.AdminPanel.RequestType _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.Server.AdminPanel.RequestType)reader.ReadInt();
         }
 
         /// <summary>
@@ -345,14 +345,14 @@ namespace Mirror
         /// Each field must be written in the same order it is read in
         /// _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Server.AdminPanel.RequestMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Server.AdminPanel.RequestMessage value) {
             _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(writer, value.Type);
             writer.WriteInt(value.TargetPlayer);
             writer.WriteString(value.Content);
             _Write_System_002EInt32_005B_005D(writer, value.IntArgs);
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Server.AdminPanel.RequestType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(global::Mirror.NetworkWriter writer, global::FacilityManager.Server.AdminPanel.RequestType value) {
             writer.WriteInt((int)value);
         }
 
@@ -363,60 +363,60 @@ namespace Mirror
         /// <summary>
         /// Type is read as a four-byte int, followed by the Content string.
         /// </summary>
-        public static global::Mirror.FacilityManager.Server.AdminPanel.ResponseMessage _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Server.AdminPanel.ResponseMessage {
+        public static global::FacilityManager.Server.AdminPanel.ResponseMessage _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Server.AdminPanel.ResponseMessage {
                 Type = _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(reader),
                 Content = reader.ReadString()
             };
         }
 
-        public static global::Mirror.FacilityManager.Server.AdminPanel.ResponseType _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.Server.AdminPanel.ResponseType)reader.ReadInt();
+        public static global::FacilityManager.Server.AdminPanel.ResponseType _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.Server.AdminPanel.ResponseType)reader.ReadInt();
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Server.AdminPanel.ResponseMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Server.AdminPanel.ResponseMessage value) {
             _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(writer, value.Type);
             writer.WriteString(value.Content);
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Server.AdminPanel.ResponseType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(global::Mirror.NetworkWriter writer, global::FacilityManager.Server.AdminPanel.ResponseType value) {
             writer.WriteInt((int)value);
         }
 
         /// <summary>
         /// Has no fields. The message type alone carries the meaning.
         /// </summary>
-        public static global::Mirror.FacilityManager.Server.SpawnSpectatorMessage _Read_Mirror_002EFacilityManager_002EServer_002ESpawnSpectatorMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Server.SpawnSpectatorMessage {
+        public static global::FacilityManager.Server.SpawnSpectatorMessage _Read_Mirror_002EFacilityManager_002EServer_002ESpawnSpectatorMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Server.SpawnSpectatorMessage {
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EServer_002ESpawnSpectatorMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Server.SpawnSpectatorMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EServer_002ESpawnSpectatorMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Server.SpawnSpectatorMessage value) {
         }
 
         /// <summary>
         /// Has no fields. The message type alone carries the meaning.
         /// </summary>
-        public static global::Mirror.FacilityManager.Server.ClientPreparedMessage _Read_Mirror_002EFacilityManager_002EServer_002EClientPreparedMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Server.ClientPreparedMessage {
+        public static global::FacilityManager.Server.ClientPreparedMessage _Read_Mirror_002EFacilityManager_002EServer_002EClientPreparedMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Server.ClientPreparedMessage {
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EServer_002EClientPreparedMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Server.ClientPreparedMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EServer_002EClientPreparedMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Server.ClientPreparedMessage value) {
         }
 
         /// <summary>
         /// Has the same layout as AuthRequestMessage: Username, then GameVersion. Swapping these
         /// two strings would decode without error but exchange their values.
         /// </summary>
-        public static global::Mirror.FacilityManager.Server.AuthorizeMessage _Read_Mirror_002EFacilityManager_002EServer_002EAuthorizeMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Server.AuthorizeMessage {
+        public static global::FacilityManager.Server.AuthorizeMessage _Read_Mirror_002EFacilityManager_002EServer_002EAuthorizeMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Server.AuthorizeMessage {
                 Username = reader.ReadString(),
                 GameVersion = reader.ReadString()
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAuthorizeMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Server.AuthorizeMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EServer_002EAuthorizeMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Server.AuthorizeMessage value) {
             writer.WriteString(value.Username);
             writer.WriteString(value.GameVersion);
         }
@@ -425,21 +425,21 @@ namespace Mirror
         /// The only field is the reason, sent as a four-byte int. Unknown values pass through the
         /// cast unchecked.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.DisconnectMessage _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.DisconnectMessage {
+        public static global::FacilityManager.Client.DisconnectMessage _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.DisconnectMessage {
                 Type = _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(reader)
             };
         }
 
-        public static global::Mirror.FacilityManager.Client.DisconnectionReason _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.Client.DisconnectionReason)reader.ReadInt();
+        public static global::FacilityManager.Client.DisconnectionReason _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.Client.DisconnectionReason)reader.ReadInt();
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.DisconnectMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.DisconnectMessage value) {
             _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(writer, value.Type);
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.DisconnectionReason value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.DisconnectionReason value) {
             writer.WriteInt((int)value);
         }
 
@@ -447,15 +447,15 @@ namespace Mirror
         /// Order is RoomName, Position, Rotation. The Vector3 and Quaternion reads have fixed
         /// sizes, so only the string varies in length.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.UpdateRoomPositionMessage _Read_Mirror_002EFacilityManager_002EClient_002EUpdateRoomPositionMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.UpdateRoomPositionMessage {
+        public static global::FacilityManager.Client.UpdateRoomPositionMessage _Read_Mirror_002EFacilityManager_002EClient_002EUpdateRoomPositionMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.UpdateRoomPositionMessage {
                 RoomName = reader.ReadString(),
                 Position = reader.ReadVector3(),
                 Rotation = reader.ReadQuaternion()
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EUpdateRoomPositionMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.UpdateRoomPositionMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EUpdateRoomPositionMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.UpdateRoomPositionMessage value) {
             writer.WriteString(value.RoomName);
             writer.WriteVector3(value.Position);
             writer.WriteQuaternion(value.Rotation);
@@ -465,14 +465,14 @@ namespace Mirror
         /// ServerRestartSeconds, a four-byte int, comes before WinnerClass, a string. The writer
         /// below must keep this order.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.RoundFinishMessage _Read_Mirror_002EFacilityManager_002EClient_002ERoundFinishMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.RoundFinishMessage {
+        public static global::FacilityManager.Client.RoundFinishMessage _Read_Mirror_002EFacilityManager_002EClient_002ERoundFinishMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.RoundFinishMessage {
                 ServerRestartSeconds = reader.ReadInt(),
                 WinnerClass = reader.ReadString()
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002ERoundFinishMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.RoundFinishMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002ERoundFinishMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.RoundFinishMessage value) {
             writer.WriteInt(value.ServerRestartSeconds);
             writer.WriteString(value.WinnerClass);
         }
@@ -480,8 +480,8 @@ namespace Mirror
         /// <summary>
         /// The message is made up entirely of the PlayerData array.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.UpdateServerInfoMessage _Read_Mirror_002EFacilityManager_002EClient_002EUpdateServerInfoMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.UpdateServerInfoMessage {
+        public static global::FacilityManager.Client.UpdateServerInfoMessage _Read_Mirror_002EFacilityManager_002EClient_002EUpdateServerInfoMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.UpdateServerInfoMessage {
                 Players = _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(reader)
             };
         }
@@ -490,23 +490,23 @@ namespace Mirror
         /// Each element is decoded through Reader&lt;PlayerData&gt;.read, which InitReadWriters
         /// points at _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.PlayerData[] _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(global::Mirror.NetworkReader reader) {
-            return global::Mirror.NetworkReaderExtensions.ReadArray<global::Mirror.FacilityManager.Client.PlayerData>(reader);
+        public static global::FacilityManager.Client.PlayerData[] _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(global::Mirror.NetworkReader reader) {
+            return global::Mirror.NetworkReaderExtensions.ReadArray<global::FacilityManager.Client.PlayerData>(reader);
         }
 
         /// <summary>
         /// Per player: Username string, four-byte ConnectionId, one-byte IsAdmin. That is five
         /// fixed bytes plus the string.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.PlayerData _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.PlayerData {
+        public static global::FacilityManager.Client.PlayerData _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.PlayerData {
                 Username = reader.ReadString(),
                 ConnectionId = reader.ReadInt(),
                 IsAdmin = reader.ReadBool()
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EUpdateServerInfoMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.UpdateServerInfoMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EUpdateServerInfoMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.UpdateServerInfoMessage value) {
             _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(writer, value.Players);
         }
 
@@ -514,14 +514,14 @@ namespace Mirror
         /// Each element is encoded through Writer&lt;PlayerData&gt;.write, so the element layout is
         /// the one defined in _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.PlayerData[] value) {
-            writer.WriteArray<global::Mirror.FacilityManager.Client.PlayerData>(value);
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.PlayerData[] value) {
+            writer.WriteArray<global::FacilityManager.Client.PlayerData>(value);
         }
 
         /// <summary>
         /// Must match the per-player read order: Username, ConnectionId, IsAdmin.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.PlayerData value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.PlayerData value) {
             writer.WriteString(value.Username);
             writer.WriteInt(value.ConnectionId);
             writer.WriteBool(value.IsAdmin);
@@ -531,14 +531,14 @@ namespace Mirror
         /// Health, then MaxHealth, as two four-byte ints, eight bytes in total. Swapping them would
         /// not be detected because both fields have the same type.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.UpdateHealthMessage _Read_Mirror_002EFacilityManager_002EClient_002EUpdateHealthMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.UpdateHealthMessage {
+        public static global::FacilityManager.Client.UpdateHealthMessage _Read_Mirror_002EFacilityManager_002EClient_002EUpdateHealthMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.UpdateHealthMessage {
                 Health = reader.ReadInt(),
                 MaxHealth = reader.ReadInt()
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EUpdateHealthMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.UpdateHealthMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EUpdateHealthMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.UpdateHealthMessage value) {
             writer.WriteInt(value.Health);
             writer.WriteInt(value.MaxHealth);
         }
@@ -546,14 +546,14 @@ namespace Mirror
         /// <summary>
         /// A Message string followed by a float Duration.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.DisplayHintMessage _Read_Mirror_002EFacilityManager_002EClient_002EDisplayHintMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.DisplayHintMessage {
+        public static global::FacilityManager.Client.DisplayHintMessage _Read_Mirror_002EFacilityManager_002EClient_002EDisplayHintMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.DisplayHintMessage {
                 Message = reader.ReadString(),
                 Duration = reader.ReadFloat()
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisplayHintMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.DisplayHintMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisplayHintMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.DisplayHintMessage value) {
             writer.WriteString(value.Message);
             writer.WriteFloat(value.Duration);
         }
@@ -561,110 +561,110 @@ namespace Mirror
         /// <summary>
         /// The only field is UseItemType, sent as a four-byte int.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.DisplayUsingMessage _Read_Mirror_002EFacilityManager_002EClient_002EDisplayUsingMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.DisplayUsingMessage {
+        public static global::FacilityManager.Client.DisplayUsingMessage _Read_Mirror_002EFacilityManager_002EClient_002EDisplayUsingMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.DisplayUsingMessage {
                 Type = _Read_Mirror_002EFacilityManager_002EUseItemType(reader)
             };
         }
 
-        public static global::Mirror.FacilityManager.UseItemType _Read_Mirror_002EFacilityManager_002EUseItemType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.UseItemType)reader.ReadInt();
+        public static global::FacilityManager.UseItemType _Read_Mirror_002EFacilityManager_002EUseItemType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.UseItemType)reader.ReadInt();
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisplayUsingMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.DisplayUsingMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisplayUsingMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.DisplayUsingMessage value) {
             _Write_Mirror_002EFacilityManager_002EUseItemType(writer, value.Type);
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EUseItemType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.UseItemType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EUseItemType(global::Mirror.NetworkWriter writer, global::FacilityManager.UseItemType value) {
             writer.WriteInt((int)value);
         }
 
         /// <summary>
         /// Has no fields. The arrival of the message is the whole signal.
         /// </summary>
-        public static global::Mirror.FacilityManager.Client.DisplayDeathMessage _Read_Mirror_002EFacilityManager_002EClient_002EDisplayDeathMessage(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Client.DisplayDeathMessage {
+        public static global::FacilityManager.Client.DisplayDeathMessage _Read_Mirror_002EFacilityManager_002EClient_002EDisplayDeathMessage(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Client.DisplayDeathMessage {
             };
         }
 
-        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisplayDeathMessage(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Client.DisplayDeathMessage value) {
+        public static void _Write_Mirror_002EFacilityManager_002EClient_002EDisplayDeathMessage(global::Mirror.NetworkWriter writer, global::FacilityManager.Client.DisplayDeathMessage value) {
         }
 
         /// <summary>
         /// Enum values travel as four-byte ints, so any value that fits in an int survives the
         /// round trip, including values that are not defined members.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EAnnouncmentType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.AnnouncmentType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EAnnouncmentType(global::Mirror.NetworkWriter writer, global::FacilityManager.AnnouncmentType value) {
             writer.WriteInt((int)value);
         }
 
-        public static global::Mirror.FacilityManager.AnnouncmentType _Read_Mirror_002EFacilityManager_002EAnnouncmentType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.AnnouncmentType)reader.ReadInt();
+        public static global::FacilityManager.AnnouncmentType _Read_Mirror_002EFacilityManager_002EAnnouncmentType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.AnnouncmentType)reader.ReadInt();
         }
 
         /// <summary>
         /// WarheadManager.State is sent as a four-byte int. The reader casts it back with no range
         /// check.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EWarheadManager_002EState(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.WarheadManager.State value) {
+        public static void _Write_Mirror_002EFacilityManager_002EWarheadManager_002EState(global::Mirror.NetworkWriter writer, global::FacilityManager.WarheadManager.State value) {
             writer.WriteInt((int)value);
         }
 
-        public static global::Mirror.FacilityManager.WarheadManager.State _Read_Mirror_002EFacilityManager_002EWarheadManager_002EState(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.WarheadManager.State)reader.ReadInt();
+        public static global::FacilityManager.WarheadManager.State _Read_Mirror_002EFacilityManager_002EWarheadManager_002EState(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.WarheadManager.State)reader.ReadInt();
         }
 
         /// <summary>
         /// FadeType is sent as a four-byte int.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EBehaviours_002EAnimatedButton_002EFadeType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Behaviours.AnimatedButton.FadeType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EBehaviours_002EAnimatedButton_002EFadeType(global::Mirror.NetworkWriter writer, global::FacilityManager.Behaviours.AnimatedButton.FadeType value) {
             writer.WriteInt((int)value);
         }
 
-        public static global::Mirror.FacilityManager.Behaviours.AnimatedButton.FadeType _Read_Mirror_002EFacilityManager_002EBehaviours_002EAnimatedButton_002EFadeType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.Behaviours.AnimatedButton.FadeType)reader.ReadInt();
+        public static global::FacilityManager.Behaviours.AnimatedButton.FadeType _Read_Mirror_002EFacilityManager_002EBehaviours_002EAnimatedButton_002EFadeType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.Behaviours.AnimatedButton.FadeType)reader.ReadInt();
         }
 
         /// <summary>
         /// SoundType is sent as a four-byte int.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EBehaviours_002ECardreader_002ESoundType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Behaviours.Cardreader.SoundType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EBehaviours_002ECardreader_002ESoundType(global::Mirror.NetworkWriter writer, global::FacilityManager.Behaviours.Cardreader.SoundType value) {
             writer.WriteInt((int)value);
         }
 
-        public static global::Mirror.FacilityManager.Behaviours.Cardreader.SoundType _Read_Mirror_002EFacilityManager_002EBehaviours_002ECardreader_002ESoundType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.Behaviours.Cardreader.SoundType)reader.ReadInt();
+        public static global::FacilityManager.Behaviours.Cardreader.SoundType _Read_Mirror_002EFacilityManager_002EBehaviours_002ECardreader_002ESoundType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.Behaviours.Cardreader.SoundType)reader.ReadInt();
         }
 
         /// <summary>
         /// EvacShelterPanel.State is sent as a four-byte int. An unknown value is not rejected when
         /// it is read.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EBehaviours_002EEvacShelterPanel_002EState(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Behaviours.EvacShelterPanel.State value) {
+        public static void _Write_Mirror_002EFacilityManager_002EBehaviours_002EEvacShelterPanel_002EState(global::Mirror.NetworkWriter writer, global::FacilityManager.Behaviours.EvacShelterPanel.State value) {
             writer.WriteInt((int)value);
         }
 
-        public static global::Mirror.FacilityManager.Behaviours.EvacShelterPanel.State _Read_Mirror_002EFacilityManager_002EBehaviours_002EEvacShelterPanel_002EState(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.Behaviours.EvacShelterPanel.State)reader.ReadInt();
+        public static global::FacilityManager.Behaviours.EvacShelterPanel.State _Read_Mirror_002EFacilityManager_002EBehaviours_002EEvacShelterPanel_002EState(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.Behaviours.EvacShelterPanel.State)reader.ReadInt();
         }
 
         /// <summary>
         /// Item.UseType is sent as a four-byte int.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EServer_002EItem_002EUseType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Server.Item.UseType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EServer_002EItem_002EUseType(global::Mirror.NetworkWriter writer, global::FacilityManager.Server.Item.UseType value) {
             writer.WriteInt((int)value);
         }
 
-        public static global::Mirror.FacilityManager.Server.Item.UseType _Read_Mirror_002EFacilityManager_002EServer_002EItem_002EUseType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.Server.Item.UseType)reader.ReadInt();
+        public static global::FacilityManager.Server.Item.UseType _Read_Mirror_002EFacilityManager_002EServer_002EItem_002EUseType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.Server.Item.UseType)reader.ReadInt();
         }
 
         /// <summary>
         /// An InventorySlot on the wire is exactly one ItemReference, eight bytes: a four-byte
         /// ItemType followed by a four-byte Variant.
         /// </summary>
-        public static global::Mirror.FacilityManager.Behaviours.InventorySlot _Read_Mirror_002EFacilityManager_002EBehaviours_002EInventorySlot(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.Behaviours.InventorySlot {
+        public static global::FacilityManager.Behaviours.InventorySlot _Read_Mirror_002EFacilityManager_002EBehaviours_002EInventorySlot(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.Behaviours.InventorySlot {
                 Reference = _Read_Mirror_002EFacilityManager_002EItemReference(reader)
             };
         }
@@ -674,22 +674,22 @@ namespace Mirror
         /// with the values swapped. For example, Type 3 with Variant 1 would arrive as Type 1 with
         /// Variant 3.
         /// </summary>
-        public static global::Mirror.FacilityManager.ItemReference _Read_Mirror_002EFacilityManager_002EItemReference(global::Mirror.NetworkReader reader) {
-            return new global::Mirror.FacilityManager.ItemReference {
+        public static global::FacilityManager.ItemReference _Read_Mirror_002EFacilityManager_002EItemReference(global::Mirror.NetworkReader reader) {
+            return new global::FacilityManager.ItemReference {
                 Type = _Read_Mirror_002EFacilityManager_002EItemType(reader),
                 Variant = reader.ReadInt()
             };
         }
 
-        public static global::Mirror.FacilityManager.ItemType _Read_Mirror_002EFacilityManager_002EItemType(global::Mirror.NetworkReader reader) {
-            return (global::Mirror.FacilityManager.ItemType)reader.ReadInt();
+        public static global::FacilityManager.ItemType _Read_Mirror_002EFacilityManager_002EItemType(global::Mirror.NetworkReader reader) {
+            return (global::FacilityManager.ItemType)reader.ReadInt();
         }
 
         /// <summary>
         /// Writes only Reference. Any other InventorySlot fields are not sent and arrive with their
         /// default values.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EBehaviours_002EInventorySlot(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.Behaviours.InventorySlot value) {
+        public static void _Write_Mirror_002EFacilityManager_002EBehaviours_002EInventorySlot(global::Mirror.NetworkWriter writer, global::FacilityManager.Behaviours.InventorySlot value) {
             _Write_Mirror_002EFacilityManager_002EItemReference(writer, value.Reference);
         }
 
@@ -697,7 +697,7 @@ namespace Mirror
         /// Type is written before Variant to match
         /// _Read_Mirror_002EFacilityManager_002EItemReference.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EItemReference(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.ItemReference value) {
+        public static void _Write_Mirror_002EFacilityManager_002EItemReference(global::Mirror.NetworkWriter writer, global::FacilityManager.ItemReference value) {
             _Write_Mirror_002EFacilityManager_002EItemType(writer, value.Type);
             writer.WriteInt(value.Variant);
         }
@@ -705,7 +705,7 @@ namespace Mirror
         /// <summary>
         /// ItemType is sent as a four-byte int.
         /// </summary>
-        public static void _Write_Mirror_002EFacilityManager_002EItemType(global::Mirror.NetworkWriter writer, global::Mirror.FacilityManager.ItemType value) {
+        public static void _Write_Mirror_002EFacilityManager_002EItemType(global::Mirror.NetworkWriter writer, global::FacilityManager.ItemType value) {
             writer.WriteInt((int)value);
         }
 
@@ -774,44 +774,44 @@ namespace Mirror
             Writer<global::Mirror.EntityStateMessage>.write = (writer, value) => _Write_Mirror_002EEntityStateMessage(writer, value);
             Writer<global::Mirror.NetworkPingMessage>.write = (writer, value) => _Write_Mirror_002ENetworkPingMessage(writer, value);
             Writer<global::Mirror.NetworkPongMessage>.write = (writer, value) => _Write_Mirror_002ENetworkPongMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.AdvancedAuthenticator.AuthRequestMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthRequestMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(writer, value);
-            Writer<global::Mirror.FacilityManager.Server.AdminPanel.RequestMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Server.AdminPanel.RequestType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(writer, value);
+            Writer<global::FacilityManager.AdvancedAuthenticator.AuthRequestMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthRequestMessage(writer, value);
+            Writer<global::FacilityManager.AdvancedAuthenticator.AuthResponseMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseMessage(writer, value);
+            Writer<global::FacilityManager.AdvancedAuthenticator.AuthResponseType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(writer, value);
+            Writer<global::FacilityManager.Server.AdminPanel.RequestMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage(writer, value);
+            Writer<global::FacilityManager.Server.AdminPanel.RequestType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(writer, value);
             // The int[] writer must be registered for the admin request's IntArgs. Both it and the
             // reader at the int[] entry below must stay in step, or the array length and elements
             // will be misread.
             Writer<int[]>.write = (writer, value) => _Write_System_002EInt32_005B_005D(writer, value);
-            Writer<global::Mirror.FacilityManager.Server.AdminPanel.ResponseMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Server.AdminPanel.ResponseType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(writer, value);
-            Writer<global::Mirror.FacilityManager.Server.SpawnSpectatorMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002ESpawnSpectatorMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Server.ClientPreparedMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EClientPreparedMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Server.AuthorizeMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAuthorizeMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.DisconnectMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.DisconnectionReason>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.UpdateRoomPositionMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EUpdateRoomPositionMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.RoundFinishMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002ERoundFinishMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.UpdateServerInfoMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EUpdateServerInfoMessage(writer, value);
+            Writer<global::FacilityManager.Server.AdminPanel.ResponseMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseMessage(writer, value);
+            Writer<global::FacilityManager.Server.AdminPanel.ResponseType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(writer, value);
+            Writer<global::FacilityManager.Server.SpawnSpectatorMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002ESpawnSpectatorMessage(writer, value);
+            Writer<global::FacilityManager.Server.ClientPreparedMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EClientPreparedMessage(writer, value);
+            Writer<global::FacilityManager.Server.AuthorizeMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EAuthorizeMessage(writer, value);
+            Writer<global::FacilityManager.Client.DisconnectMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectMessage(writer, value);
+            Writer<global::FacilityManager.Client.DisconnectionReason>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(writer, value);
+            Writer<global::FacilityManager.Client.UpdateRoomPositionMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EUpdateRoomPositionMessage(writer, value);
+            Writer<global::FacilityManager.Client.RoundFinishMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002ERoundFinishMessage(writer, value);
+            Writer<global::FacilityManager.Client.UpdateServerInfoMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EUpdateServerInfoMessage(writer, value);
             // WriteArray<PlayerData> looks up Writer<PlayerData>.write when it is called, not when
             // it is assigned. Registering the element writer on the next line is therefore enough,
             // as long as both slots are filled before the first send.
-            Writer<global::Mirror.FacilityManager.Client.PlayerData[]>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.PlayerData>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.UpdateHealthMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EUpdateHealthMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.DisplayHintMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisplayHintMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.DisplayUsingMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisplayUsingMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.UseItemType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EUseItemType(writer, value);
-            Writer<global::Mirror.FacilityManager.Client.DisplayDeathMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisplayDeathMessage(writer, value);
-            Writer<global::Mirror.FacilityManager.AnnouncmentType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EAnnouncmentType(writer, value);
-            Writer<global::Mirror.FacilityManager.WarheadManager.State>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EWarheadManager_002EState(writer, value);
-            Writer<global::Mirror.FacilityManager.Behaviours.AnimatedButton.FadeType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EBehaviours_002EAnimatedButton_002EFadeType(writer, value);
-            Writer<global::Mirror.FacilityManager.Behaviours.Cardreader.SoundType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EBehaviours_002ECardreader_002ESoundType(writer, value);
-            Writer<global::Mirror.FacilityManager.Behaviours.EvacShelterPanel.State>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EBehaviours_002EEvacShelterPanel_002EState(writer, value);
-            Writer<global::Mirror.FacilityManager.Server.Item.UseType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EItem_002EUseType(writer, value);
-            Writer<global::Mirror.FacilityManager.Behaviours.InventorySlot>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EBehaviours_002EInventorySlot(writer, value);
-            Writer<global::Mirror.FacilityManager.ItemReference>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EItemReference(writer, value);
-            Writer<global::Mirror.FacilityManager.ItemType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EItemType(writer, value);
+            Writer<global::FacilityManager.Client.PlayerData[]>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(writer, value);
+            Writer<global::FacilityManager.Client.PlayerData>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EPlayerData(writer, value);
+            Writer<global::FacilityManager.Client.UpdateHealthMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EUpdateHealthMessage(writer, value);
+            Writer<global::FacilityManager.Client.DisplayHintMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisplayHintMessage(writer, value);
+            Writer<global::FacilityManager.Client.DisplayUsingMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisplayUsingMessage(writer, value);
+            Writer<global::FacilityManager.UseItemType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EUseItemType(writer, value);
+            Writer<global::FacilityManager.Client.DisplayDeathMessage>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EClient_002EDisplayDeathMessage(writer, value);
+            Writer<global::FacilityManager.AnnouncmentType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EAnnouncmentType(writer, value);
+            Writer<global::FacilityManager.WarheadManager.State>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EWarheadManager_002EState(writer, value);
+            Writer<global::FacilityManager.Behaviours.AnimatedButton.FadeType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EBehaviours_002EAnimatedButton_002EFadeType(writer, value);
+            Writer<global::FacilityManager.Behaviours.Cardreader.SoundType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EBehaviours_002ECardreader_002ESoundType(writer, value);
+            Writer<global::FacilityManager.Behaviours.EvacShelterPanel.State>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EBehaviours_002EEvacShelterPanel_002EState(writer, value);
+            Writer<global::FacilityManager.Server.Item.UseType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EServer_002EItem_002EUseType(writer, value);
+            Writer<global::FacilityManager.Behaviours.InventorySlot>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EBehaviours_002EInventorySlot(writer, value);
+            Writer<global::FacilityManager.ItemReference>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EItemReference(writer, value);
+            Writer<global::FacilityManager.ItemType>.write = (writer, value) => _Write_Mirror_002EFacilityManager_002EItemType(writer, value);
 
             // Each reader must consume exactly the bytes its matching writer above produced, in
             // the same order. Any mismatch in a single type shifts every field read after it in
@@ -873,40 +873,40 @@ namespace Mirror
             Reader<global::Mirror.EntityStateMessage>.read = (reader) => _Read_Mirror_002EEntityStateMessage(reader);
             Reader<global::Mirror.NetworkPingMessage>.read = (reader) => _Read_Mirror_002ENetworkPingMessage(reader);
             Reader<global::Mirror.NetworkPongMessage>.read = (reader) => _Read_Mirror_002ENetworkPongMessage(reader);
-            Reader<global::Mirror.FacilityManager.AdvancedAuthenticator.AuthRequestMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthRequestMessage(reader);
-            Reader<global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseMessage(reader);
-            Reader<global::Mirror.FacilityManager.AdvancedAuthenticator.AuthResponseType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(reader);
-            Reader<global::Mirror.FacilityManager.Server.AdminPanel.RequestMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage(reader);
-            Reader<global::Mirror.FacilityManager.Server.AdminPanel.RequestType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(reader);
+            Reader<global::FacilityManager.AdvancedAuthenticator.AuthRequestMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthRequestMessage(reader);
+            Reader<global::FacilityManager.AdvancedAuthenticator.AuthResponseMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseMessage(reader);
+            Reader<global::FacilityManager.AdvancedAuthenticator.AuthResponseType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EAdvancedAuthenticator_002EAuthResponseType(reader);
+            Reader<global::FacilityManager.Server.AdminPanel.RequestMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestMessage(reader);
+            Reader<global::FacilityManager.Server.AdminPanel.RequestType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002ERequestType(reader);
             Reader<int[]>.read = (reader) => _Read_System_002EInt32_005B_005D(reader);
-            Reader<global::Mirror.FacilityManager.Server.AdminPanel.ResponseMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseMessage(reader);
-            Reader<global::Mirror.FacilityManager.Server.AdminPanel.ResponseType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(reader);
-            Reader<global::Mirror.FacilityManager.Server.SpawnSpectatorMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002ESpawnSpectatorMessage(reader);
-            Reader<global::Mirror.FacilityManager.Server.ClientPreparedMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EClientPreparedMessage(reader);
-            Reader<global::Mirror.FacilityManager.Server.AuthorizeMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAuthorizeMessage(reader);
-            Reader<global::Mirror.FacilityManager.Client.DisconnectMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectMessage(reader);
-            Reader<global::Mirror.FacilityManager.Client.DisconnectionReason>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(reader);
-            Reader<global::Mirror.FacilityManager.Client.UpdateRoomPositionMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EUpdateRoomPositionMessage(reader);
-            Reader<global::Mirror.FacilityManager.Client.RoundFinishMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002ERoundFinishMessage(reader);
-            Reader<global::Mirror.FacilityManager.Client.UpdateServerInfoMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EUpdateServerInfoMessage(reader);
+            Reader<global::FacilityManager.Server.AdminPanel.ResponseMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseMessage(reader);
+            Reader<global::FacilityManager.Server.AdminPanel.ResponseType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAdminPanel_002EResponseType(reader);
+            Reader<global::FacilityManager.Server.SpawnSpectatorMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002ESpawnSpectatorMessage(reader);
+            Reader<global::FacilityManager.Server.ClientPreparedMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EClientPreparedMessage(reader);
+            Reader<global::FacilityManager.Server.AuthorizeMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EAuthorizeMessage(reader);
+            Reader<global::FacilityManager.Client.DisconnectMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectMessage(reader);
+            Reader<global::FacilityManager.Client.DisconnectionReason>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisconnectionReason(reader);
+            Reader<global::FacilityManager.Client.UpdateRoomPositionMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EUpdateRoomPositionMessage(reader);
+            Reader<global::FacilityManager.Client.RoundFinishMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002ERoundFinishMessage(reader);
+            Reader<global::FacilityManager.Client.UpdateServerInfoMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EUpdateServerInfoMessage(reader);
             // ReadArray<PlayerData> resolves Reader<PlayerData>.read on each call, so the element
             // reader on the next line only has to be registered before the first message arrives.
-            Reader<global::Mirror.FacilityManager.Client.PlayerData[]>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(reader);
-            Reader<global::Mirror.FacilityManager.Client.PlayerData>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData(reader);
-            Reader<global::Mirror.FacilityManager.Client.UpdateHealthMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EUpdateHealthMessage(reader);
-            Reader<global::Mirror.FacilityManager.Client.DisplayHintMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisplayHintMessage(reader);
-            Reader<global::Mirror.FacilityManager.Client.DisplayUsingMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisplayUsingMessage(reader);
-            Reader<global::Mirror.FacilityManager.UseItemType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EUseItemType(reader);
-            Reader<global::Mirror.FacilityManager.Client.DisplayDeathMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisplayDeathMessage(reader);
-            Reader<global::Mirror.FacilityManager.AnnouncmentType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EAnnouncmentType(reader);
-            Reader<global::Mirror.FacilityManager.WarheadManager.State>.read = (reader) => _Read_Mirror_002EFacilityManager_002EWarheadManager_002EState(reader);
-            Reader<global::Mirror.FacilityManager.Behaviours.AnimatedButton.FadeType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EBehaviours_002EAnimatedButton_002EFadeType(reader);
-            Reader<global::Mirror.FacilityManager.Behaviours.Cardreader.SoundType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EBehaviours_002ECardreader_002ESoundType(reader);
-            Reader<global::Mirror.FacilityManager.Behaviours.EvacShelterPanel.State>.read = (reader) => _Read_Mirror_002EFacilityManager_002EBehaviours_002EEvacShelterPanel_002EState(reader);
-            Reader<global::Mirror.FacilityManager.Server.Item.UseType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EItem_002EUseType(reader);
-            Reader<global::Mirror.FacilityManager.Behaviours.InventorySlot>.read = (reader) => _Read_Mirror_002EFacilityManager_002EBehaviours_002EInventorySlot(reader);
-            Reader<global::Mirror.FacilityManager.ItemReference>.read = (reader) => _Read_Mirror_002EFacilityManager_002EItemReference(reader);
-            Reader<global::Mirror.FacilityManager.ItemType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EItemType(reader);
+            Reader<global::FacilityManager.Client.PlayerData[]>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData_005B_005D(reader);
+            Reader<global::FacilityManager.Client.PlayerData>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EPlayerData(reader);
+            Reader<global::FacilityManager.Client.UpdateHealthMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EUpdateHealthMessage(reader);
+            Reader<global::FacilityManager.Client.DisplayHintMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisplayHintMessage(reader);
+            Reader<global::FacilityManager.Client.DisplayUsingMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisplayUsingMessage(reader);
+            Reader<global::FacilityManager.UseItemType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EUseItemType(reader);
+            Reader<global::FacilityManager.Client.DisplayDeathMessage>.read = (reader) => _Read_Mirror_002EFacilityManager_002EClient_002EDisplayDeathMessage(reader);
+            Reader<global::FacilityManager.AnnouncmentType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EAnnouncmentType(reader);
+            Reader<global::FacilityManager.WarheadManager.State>.read = (reader) => _Read_Mirror_002EFacilityManager_002EWarheadManager_002EState(reader);
+            Reader<global::FacilityManager.Behaviours.AnimatedButton.FadeType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EBehaviours_002EAnimatedButton_002EFadeType(reader);
+            Reader<global::FacilityManager.Behaviours.Cardreader.SoundType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EBehaviours_002ECardreader_002ESoundType(reader);
+            Reader<global::FacilityManager.Behaviours.EvacShelterPanel.State>.read = (reader) => _Read_Mirror_002EFacilityManager_002EBehaviours_002EEvacShelterPanel_002EState(reader);
+            Reader<global::FacilityManager.Server.Item.UseType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EServer_002EItem_002EUseType(reader);
+            Reader<global::FacilityManager.Behaviours.InventorySlot>.read = (reader) => _Read_Mirror_002EFacilityManager_002EBehaviours_002EInventorySlot(reader);
+            Reader<global::FacilityManager.ItemReference>.read = (reader) => _Read_Mirror_002EFacilityManager_002EItemReference(reader);
+            Reader<global::FacilityManager.ItemType>.read = (reader) => _Read_Mirror_002EFacilityManager_002EItemType(reader);
         }
     }
 }

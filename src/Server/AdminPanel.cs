@@ -144,7 +144,7 @@ namespace FacilityManager.Server
                     // The cast gives null when the target's player object is not a LivingPlayer,
                     // and the request is then ignored.
                     if (playerObject == null) { break; }
-                    playerObject.SetHealth(message.IntArgs[0]);
+                    playerObject.SetHealth(message.IntArgs[0], PlayerClass.WaitingPlayer);
                     break;
                 case RequestType.SetMaxHealth:
                     var maxHealthPlayer = Game.Session.GetMember(message.TargetPlayer).PlayerObject

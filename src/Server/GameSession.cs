@@ -52,7 +52,7 @@ namespace FacilityManager.Server
         public void StartSession()
         {
             // A round can only start once, from the lobby.
-            if (State != SessionState.Lobby) { return; }
+            if (State != SessionState.WaitingForPlayers) { return; }
 
             State = SessionState.InProgress;
             List<Member> membersToSpawn = new List<Member>(_members);
@@ -122,7 +122,7 @@ namespace FacilityManager.Server
             _members.Add(newMember);
 
             // Players who join mid-round spawn as spectators.
-            PlayerClass spawnClass = State == SessionState.Lobby ? PlayerClass.WaitingPlayer : PlayerClass.Spectator;
+            PlayerClass spawnClass = State == SessionState.WaitingForPlayers ? PlayerClass.WaitingPlayer : PlayerClass.Spectator;
             newMember.SpawnAs(spawnClass);
 
             MemberConnected?.Invoke(conn.connectionId);

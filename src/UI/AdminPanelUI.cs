@@ -36,23 +36,23 @@ namespace FacilityManager.UI {
 			// Non-keycard items send Level0 as their second argument.
 			_itemVariants = new int[][]{
 				new int[]
-				{ (int)ItemType.Keycard, (int)Keycard.Level0 },
+				{ (int)ItemType.Keycard, 0 },
 				new int[]
-				{ (int)ItemType.Keycard, (int)Keycard.Level1 },
+				{ (int)ItemType.Keycard, 1 },
 				new int[]
-				{ (int)ItemType.Keycard, (int)Keycard.Level2 },
+				{ (int)ItemType.Keycard, 2 },
 				new int[]
-				{ (int)ItemType.Keycard, (int)Keycard.Level3 },
+				{ (int)ItemType.Keycard, 3 },
 				new int[]
-				{ (int)ItemType.AdrenalineSyringe, (int)Keycard.Level0 },
+				{ (int)ItemType.Flashlight, 0 },
 				new int[]
-				{ (int)ItemType.HealSyringe, (int)Keycard.Level0 },
+				{ (int)ItemType.Battery, 0 },
 				new int[]
-				{ (int)ItemType.MedKit, (int)Keycard.Level0 },
+				{ (int)ItemType.Scp420J, 0 },
 				new int[]
-				{ (int)ItemType.Radio, (int)Keycard.Level0 },
+				{ (int)ItemType.HealKit, 0 },
 				new int[]
-				{ (int)ItemType.C4, (int)Keycard.Level0 }
+				{ (int)ItemType.Grenade, 0 }
 			};
 		}
 
@@ -188,7 +188,7 @@ namespace FacilityManager.UI {
 		private void OnServerResposed(AdminPanel.ResponseMessage message) {
 			if(message.Type == AdminPanel.ResponseType.AuthFailed) {
 				_resultText.text = "Failed to authorize";
-			} else if(message.Type == AdminPanel.ResponseType.AuthSucceded) {
+			} else if(message.Type == AdminPanel.ResponseType.AuthSuccessfull) {
 				_authPanel.SetActive(false);
 				_controlsPanel.SetActive(true);
 			}

@@ -1,6 +1,5 @@
 using System.Collections;
 using FacilityManager.Client;
-using FacilityManager.UI.Listed;
 using FacilityManager.Utils;
 using UnityEngine;
 using UnityEngine.Serialization;

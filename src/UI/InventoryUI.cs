@@ -1,6 +1,7 @@
 using FacilityManager.Behaviours;
 using FacilityManager.Client;
 using FacilityManager.Utils;
+using Mirror;
 using UnityEngine;
 
 namespace FacilityManager.UI {

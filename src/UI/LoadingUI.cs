@@ -2,6 +2,7 @@ using Mirror;
 using UnityEngine;
 using UnityEngine.UI;
 using FacilityManager.Utils;
+using FacilityManager.Client;
 
 namespace FacilityManager.UI {
     public class LoadingUI : MonoBehaviour {

@@ -1,7 +1,6 @@
 using FacilityManager.Behaviours;
 using FacilityManager.Client;
 using FacilityManager.Utils;
-using InfinityCode.TinyJSON;
 using Mirror;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,6 @@
 using System.Collections;
 using FacilityManager.Behaviours;
+using FacilityManager.Client;
 using FacilityManager.Utils;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,5 @@
 using FacilityManager.Behaviours;
+using FacilityManager.Client;
 using FacilityManager.Utils;
 using UnityEngine;
 using UnityEngine.UI;

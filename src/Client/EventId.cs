@@ -3,7 +3,7 @@ namespace FacilityManager.Client
     /// <summary>
     /// Event names are matched as exact strings, so the value, not the constant name, is the key.
     /// </summary>
-    public static class ClientEvent
+    public static class EventId
     {
         public const string StartingWaitingForPlayers = "StartingWaitingForPlayers";
 
@@ -11,11 +11,7 @@ namespace FacilityManager.Client
 
         public const string UpdateSelectedSlot = "UpdateSelectedSlot";
 
-        /// <summary>
-        /// The value differs in spelling from the constant name; listeners must use this exact
-        /// string or they will never receive the event.
-        /// </summary>
-        public const string UpdatingPlayerData = "UpdaingPlayerData";
+        public const string UpdaingPlayerData = "UpdaingPlayerData";
 
         public const string UpdateInventory = "UpdateInventory";
 

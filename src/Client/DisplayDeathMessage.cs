@@ -1,0 +1,8 @@
+using Mirror;
+
+namespace FacilityManager.Client
+{
+    public struct DisplayDeathMessage : NetworkMessage
+    {
+    }
+}

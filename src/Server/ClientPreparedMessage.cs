@@ -1,0 +1,8 @@
+using Mirror;
+
+namespace FacilityManager.Server
+{
+    public struct ClientPreparedMessage : NetworkMessage
+    {
+    }
+}

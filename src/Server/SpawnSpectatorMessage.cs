@@ -1,0 +1,8 @@
+using Mirror;
+
+namespace FacilityManager.Server
+{
+    public struct SpawnSpectatorMessage : NetworkMessage
+    {
+    }
+}

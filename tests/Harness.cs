@@ -1,0 +1,67 @@
+// Test helpers: boot the example's scenes, step the frame loop, find objects, read the log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FacilityManager.Example;
+using Mirror;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace FacilityManager.Tests
+{
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly List<string> Log = new List<string>();
+
+        protected static string ConfigPath => Path.Combine(Application.streamingAssetsPath, "server_config.cfg");
+
+        protected GameTest()
+        {
+            Engine.Reset();
+            Application.logMessageReceived += OnLog;
+        }
+
+        public virtual void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            Engine.Reset();
+        }
+
+        private void OnLog(string condition, string stackTrace, LogType type) => Log.Add(condition);
+
+        protected static void Frames(float seconds, float step = 0.05f)
+        {
+            for (float t = 0; t < seconds - 1e-4f; t += step)
+                Engine.Step(step);
+        }
+
+        protected static T Find<T>(string name = null) where T : Component =>
+            Object.FindObjectsOfType<T>().FirstOrDefault(c => name == null || c.gameObject.name == name);
+
+        protected static void Click(string name) => Find<Button>(name).Click();
+
+        /// <summary>What a user does in the menu to host: the port field, the Host toggle, Play.</summary>
+        protected static void Host(string port = "7777")
+        {
+            Program.Boot();
+            Frames(0.1f);
+            var panel = Find<UI.ConnectionPanel>();
+            ((InputField)panel.Get("_port")).text = port;
+            ((Toggle)panel.Get("_hostToggle")).isOn = true;
+            Click("Play");
+            Frames(0.5f);
+        }
+
+        protected static void WriteConfig(string version, string port = "7777", string maxPlayers = "20", string webhook = "none")
+        {
+            File.WriteAllText(ConfigPath,
+                $"CONFIG_VERSION = \"{version}\"\nserver_wait_time = \"2\"\nserver_port = \"{port}\"\n" +
+                $"discord_webhook = \"{webhook}\"\nadmin_password = \"secret\"\nmax_players = \"{maxPlayers}\"\n");
+        }
+    }
+}
