@@ -76,7 +76,8 @@ namespace FacilityManager.Example
             {
                 var client = clients[i];
                 Console.WriteLine(client == null ? $"Player{i + 1}: no server listening"
-                    : $"Player{i + 1}: connection {client.ConnectionId}, connected {client.IsConnected}, {client.Received.Count} message(s) received");
+                    : $"Player{i + 1}: connection {client.ConnectionId}, connected {client.IsConnected}, received "
+                      + string.Join(", ", client.Received.GroupBy(r => r.type.Name).Select(g => $"{g.Key} x{g.Count()}")));
             }
             return 0;
         }

@@ -1,7 +1,6 @@
 // The example program doing the engine's part (building what the scenes would hold): the game (online) scene.
 using System;
 using System.Linq;
-using System.Reflection;
 using FacilityManager.Behaviours;
 using FacilityManager.Client;
 using FacilityManager.Server;
@@ -30,7 +29,13 @@ namespace FacilityManager.Example
             floor.transform.position = new Vector3(0, -0.5f, 0);
             Box(floor, new Vector3(200, 1, 200));
             BuildClient(admin);
+            BuildFacility();
+            BuildPlayerArea();
         }
+
+        // The facility's doors, buttons, readers, elevator and panels; the players' own zones and pickups.
+        static partial void BuildFacility();
+        static partial void BuildPlayerArea();
 
         /// <summary>The "Game" object: the managers Game.Awake collects.</summary>
         private static AdminPanel BuildManagers(Room[] rooms)

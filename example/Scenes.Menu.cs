@@ -18,7 +18,7 @@ namespace FacilityManager.Example
                 BuildNetworkManager();
             BuildAcrossUI();
             Add<Localization>(Obj("Localization"));
-            Add<DiscordController>(Obj("Discord")).Set("applicationId", 1031954322467043201L);
+            Add<DiscordController>(Obj("Discord")).Set("applicationId", 1L);
 
             var menu = Obj("MenuCanvas", null, typeof(Canvas)).transform;
             Add<InitialPresence>(Obj("InitialPresence", menu))

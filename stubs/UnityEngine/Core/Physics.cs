@@ -298,7 +298,7 @@ namespace UnityEngine
             return Cast(ray, maxDistance, layerMask, out RaycastHit _);
         }
 
-        // Nearest hit among live, non-trigger colliders on layers in the mask.
+        // Nearest hit among live, non-trigger colliders on layers in the mask; like Unity, a collider the ray starts inside is not hit.
         static bool Cast(Ray ray, float maxDistance, int layerMask, out RaycastHit hit)
         {
             hit = default;
@@ -313,7 +313,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (c.WorldBounds().IntersectRay(ray, out float d, out Vector3 normal) && d <= maxDistance && d < best)
+                Bounds box = c.WorldBounds();
+                if (!box.Contains(ray.origin) && box.IntersectRay(ray, out float d, out Vector3 normal) && d <= maxDistance && d < best)
                 {
                     best = d;
                     hit = new RaycastHit { point = ray.GetPoint(d), normal = normal, distance = d, collider = c };
