@@ -70,6 +70,7 @@ namespace FacilityManager.Example
             var useItem = Ui<UseItemUI>("UseItemUI", c);
             Fade(useItem.GetComponent<UIAlphaAnimator>());
             var progress = Ui<UIFillAnimator>("UseProgress", useItem.transform).Set("interpolationCurve", Linear());
+            progress.GetComponent<Image>().fillAmount = 0; // the use bar starts empty
             // UseItemDefinition is a private struct of UseItemUI: build the array (in UseItemType order) by reflection.
             var type = typeof(UseItemUI).GetNestedType("UseItemDefinition", BindingFlags.NonPublic);
             var uses = new (string title, float time)[]
