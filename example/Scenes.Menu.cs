@@ -82,7 +82,9 @@ namespace FacilityManager.Example
                 .Set("_centralServer", central);
             direct.onValueChanged.AddListener(connection.OnDirectConnectToggle);
             Btn("Play", panel, connection.Play);
+            Btn("RefreshServers", panel, connection.UpdateServers);
             var playLabel = Label("PlayLabel", panel);
+            playLabel.text = "Play";
             Add<LocalizedText>(playLabel.gameObject).Set("localizationKey", "mmenu_play").Set("localizableText", playLabel);
         }
 
@@ -91,13 +93,16 @@ namespace FacilityManager.Example
             var settings = Obj("Settings", menu, typeof(SettingsLoader), typeof(CursorUtils)).transform;
             Ui<AudioLevel>("AudioLevel", settings);
             Ui<Vsync>("Vsync", settings);
-            Options(Ui<Quality>("Quality", settings).GetComponent<Dropdown>(), "Low", "Medium", "High");
+            var quality = Options(Ui<Quality>("Quality", settings).GetComponent<Dropdown>(), "Low", "Medium", "High");
+            Add<LocalizationDropdownOption>(quality.gameObject).Set("localizationKey", "mmenu_quality_low")
+                .Set("_localizationDropdown", quality).Set("_localizationElement", 0);
             Ui<ResolutionChanger>("Resolution", settings);
             var framerate = Options(Ui<FramerateLimiter>("FramerateLimiter", settings).GetComponent<Dropdown>(),
                 "No limit", "30", "60", "120", "144");
             Add<LocalizationDropdownOption>(framerate.gameObject).Set("localizationKey", "mmenu_framelimit_nolimit")
                 .Set("_localizationDropdown", framerate).Set("_localizationElement", 0);
             Ui<DebugFps>("DebugFps", settings);
+            Ui<FPSCounter>("FPSCounter", menu);
             Ui<Language>("Language", settings).Set("menuSceneName", Menu);
 
             Ui<Exiter>("Exit", menu);

@@ -192,8 +192,9 @@ namespace FacilityManager.Tests
 
             var bob = (LivingPlayer)Member("Bob").PlayerObject;
             Ui<InputField>("_healthValue").text = "abc";
-            Assert.Throws<FormatException>(() => Click("SetHealth"));
+            Click("SetHealth");
             Frames(0.1f);
+            Assert.Contains(Log, line => line.Contains(nameof(FormatException)));
             Assert.Equal(100, bob.Health);
 
             Pick(HostMember.Username); // still a waiting player: no health

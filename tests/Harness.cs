@@ -29,6 +29,10 @@ namespace FacilityManager.Tests
         public virtual void Dispose()
         {
             Application.logMessageReceived -= OnLog;
+            // Stop as a user would, so players unsubscribe from the static event bus before the world is cleared.
+            FacilityManager.Client.LaunchData.Instance?.DestroyData();
+            if (FmNetManager.Singleton != null)
+                FmNetManager.Singleton.DisconnectSelf();
             Engine.Reset();
         }
 

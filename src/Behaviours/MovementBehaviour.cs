@@ -50,6 +50,9 @@ namespace FacilityManager.Behaviours
                 return;
             }
 
+            if (Client.ClientManager.Ui.IsGamePaused)
+                return;
+
             bool isGrounded = IsGrounded();
 
             if (isGrounded && _playerVelocity.y < 0)

@@ -37,6 +37,7 @@ namespace FacilityManager.UI {
 			var fps = itemNum == 0 ? -1 : System.Convert.ToInt32(_dropdown.options[itemNum].text);
 
 			PlayerPrefs.SetString(StringId, fps.ToString());
+			Application.targetFrameRate = fps;
 		}
 	}
 }

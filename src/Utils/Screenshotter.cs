@@ -51,7 +51,7 @@ namespace FacilityManager.Utils {
 			CreateScreenshotFolder();
 
 			// Colons in the time are replaced with dots, e.g. 14:05:09 becomes 14.05.09.
-			string path = _screenshotFolder + "/" + dateTime.ToShortDateString() + " " + dateTime.ToLongTimeString().Replace(":", ".") + ".png";
+			string path = _screenshotFolder + "/" + dateTime.ToShortDateString().Replace("/", ".") + " " + dateTime.ToLongTimeString().Replace(":", ".") + ".png";
 			Debug.Log("Saving screenshot to folder = " + path);
 			File.WriteAllBytes(path, texture.EncodeToPNG());
 			Debug.Log("Screenshot saved!");

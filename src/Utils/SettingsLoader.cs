@@ -6,6 +6,7 @@ namespace FacilityManager.Utils {
 		private void Start() {
 			// V-sync defaults to 1 when no setting has been saved.
 			QualitySettings.vSyncCount = PlayerPrefs.GetInt(Vsync.StringId, 1);
+			Application.targetFrameRate = int.Parse(PlayerPrefs.GetString(FramerateLimiter.StringId, "-1"));
 		}
 	}
 }

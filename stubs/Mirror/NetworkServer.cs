@@ -95,7 +95,9 @@ namespace Mirror
         public static void Destroy(GameObject obj)
         {
             if (obj == null) return;
-            UnSpawn(obj);
+            // Like Mirror, a destroyed object keeps its state (isServer, owner); only UnSpawn resets it.
+            NetworkIdentity identity = obj.GetComponent<NetworkIdentity>();
+            if (identity != null) Unspawn(identity, false);
             UnityEngine.Object.Destroy(obj);
         }
 
@@ -245,7 +247,7 @@ namespace Mirror
         }
 
         // Stop callbacks (client side first when started); the object leaves `spawned` and its owner's player slot.
-        internal static void Unspawn(NetworkIdentity identity)
+        internal static void Unspawn(NetworkIdentity identity, bool reset = true)
         {
             if (identity.clientStarted) NetworkClient.StopClientSide(identity);
             if (!identity.serverStarted) return;
@@ -253,7 +255,7 @@ namespace Mirror
             spawned.Remove(identity.netId);
             identity.ForEach(b => b.OnStopServer());
             if (identity.connectionToClient?.identity == identity) identity.connectionToClient.identity = null;
-            identity.ResetState();
+            if (reset) identity.ResetState();
         }
 
         private static bool IsOpen(NetworkConnectionToClient conn) => active && conn.isConnected && connections.GetValueOrDefault(conn.connectionId) == conn;

@@ -111,6 +111,7 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public Vector3 center { get; set; }
         public float stepOffset { get; set; } = 0.3f;
+        public float skinWidth { get; set; } = 0.08f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
 
@@ -132,6 +133,7 @@ namespace UnityEngine
                 transform.position += new Vector3(0f, motion.y, 0f);
                 if (motion.y < 0f)
                 {
+                    transform.position -= new Vector3(0f, skinWidth, 0f);
                     float top = float.NegativeInfinity;
                     foreach (Collider c in Physics.Blockers(this))
                     {
@@ -143,8 +145,13 @@ namespace UnityEngine
                     }
                     if (!float.IsNegativeInfinity(top))
                     {
-                        transform.position += new Vector3(0f, top - WorldBounds().min.y, 0f);
+                        // Like Unity, the controller comes to rest its skin width above what it stands on.
+                        transform.position += new Vector3(0f, top + skinWidth - WorldBounds().min.y, 0f);
                         flags |= CollisionFlags.Below;
+                    }
+                    else
+                    {
+                        transform.position += new Vector3(0f, skinWidth, 0f);
                     }
                 }
             }

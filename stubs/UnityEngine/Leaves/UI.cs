@@ -146,7 +146,15 @@ namespace UnityEngine.UI
         {
             if (isActiveAndEnabled && IsInteractable())
             {
-                onClick.Invoke();
+                // Like the event system's dispatch, a listener's exception is logged and the click ends there.
+                try
+                {
+                    onClick.Invoke();
+                }
+                catch (Exception exception)
+                {
+                    Debug.LogException(exception);
+                }
             }
         }
 
