@@ -99,7 +99,9 @@ namespace FacilityManager.Example
                 .Set("_connectedCountText", Label("ConnectedCount", pause.transform));
             Btn(pause.transform, pause, nameof(PauseMenu.ClosePauseMenu));
             Btn(pause.transform, pause, nameof(PauseMenu.DisconnectFromServer));
-            Ui<SensetivityLevel>("Sensetivity", pause.transform);
+            var sensitivity = Ui<SensetivityLevel>("Sensetivity", pause.transform).GetComponent<Slider>();
+            sensitivity.minValue = 0.1f;
+            sensitivity.maxValue = 10f;
             return pause;
         }
 

@@ -23,6 +23,8 @@ namespace FacilityManager.Tests
         protected GameTest()
         {
             Engine.Reset();
+            // Each test is a fresh game process: the blink flag is static and may have been left mid-blink.
+            Behaviours.SculptureStopper.PlayersBlinking = false;
             Application.logMessageReceived += OnLog;
         }
 

@@ -306,7 +306,8 @@ namespace FacilityManager.Tests
             Until(() => Status == "Failed to fetch the server list."); // English: the language lacks the key
             Assert.Equal("Spielen", Find<Text>("PlayLabel").text);
             Assert.Equal("Ohne", Find<Dropdown>("FramerateLimiter").options[0].text);
-            Assert.Equal("mmenu_quality_low", Find<Dropdown>("Quality").options[0].text); // in no language: the key
+            Assert.Equal("Low", Find<Dropdown>("Quality").options[0].text); // English: the language lacks the key
+            Assert.Equal("no_such_text", Localization.GetText("no_such_text")); // in no language: the key
 
             PlayerPrefs.SetString(Language.StringId, "Klingon"); // no such file: back to English, saved
             Program.Boot();
