@@ -33,7 +33,7 @@ namespace FacilityManager.UI {
 		private void Start() {
 			// Each row pairs an item type with a keycard level, indexed by the option position in
 			// _selectedItem. The dropdown options must therefore follow this row order.
-			// Non-keycard items send Level0 as their second argument.
+			// Non-keycard items send variant 0 as their second argument.
 			_itemVariants = new int[][]{
 				new int[]
 				{ (int)ItemType.Keycard, 0 },
@@ -84,8 +84,8 @@ namespace FacilityManager.UI {
 		}
 
 		public void GiveItem() {
-			// The option index picks a row: option 0 sends keycard Level0, and option 4 sends the
-			// adrenaline syringe.
+			// The option index picks a row: option 0 sends keycard variant 0, and option 4 sends the
+			// flashlight.
 			int idItemType = _itemVariants[_selectedItem.value][0];
 			int idKeycardLevel = _itemVariants[_selectedItem.value][1];
 
