@@ -174,7 +174,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void KickedClientShowsTheKickDialogAndDisconnects()
         {
-            var server = ConnectToRemoteServer();
+            var server = ConnectToRemote(7791);
             server.Send(new DisconnectMessage { Type = DisconnectionReason.Kick });
             Frames(0.3f);
             Assert.Equal(Localization.GetText("server_kick_desc"), Text("MessageDescription"));
@@ -364,13 +364,8 @@ namespace FacilityManager.Tests
         {
             Program.Boot();
             Frames(0.1f);
-            var panel = Find<ConnectionPanel>();
-            ((Toggle)panel.Get("_directConnectToggle")).isOn = true;
-            ((InputField)panel.Get("_ipAddress")).text = "";
-            Click("Play");
-            ((InputField)panel.Get("_ipAddress")).text = "127.0.0.1";
-            ((InputField)panel.Get("_port")).text = "";
-            Click("Play");
+            DirectConnect("", "7777");
+            DirectConnect("127.0.0.1", "");
             Frames(0.5f);
             Assert.Equal(Localization.GetText("ip_address_empty"), Text("MessageDescription"));
             Assert.Equal(1, Alpha("MessageBox"));
@@ -390,37 +385,14 @@ namespace FacilityManager.Tests
             Program.Boot();
             Frames(0.1f);
             var status = Find<LoadingUI>().Get("statusText");
-            Connect("7790"); // nothing listens there: the attempt fails and the panel hides
+            DirectConnect("127.0.0.1", "7790"); // nothing listens there: the attempt fails and the panel hides
             Assert.Equal(Localization.GetText("connecting_to_server"), ((Text)status).text);
             Frames(0.5f);
             Assert.Equal(0, Find<LoadingUI>().GetComponentInChildren<CanvasGroup>().alpha);
 
-            ConnectToRemoteServer();
+            ConnectToRemote(7791);
             Assert.Equal(0, Find<LoadingUI>().GetComponentInChildren<CanvasGroup>().alpha);
             Assert.True(NetworkClient.isConnected);
-        }
-
-        private static void Connect(string port)
-        {
-            var panel = Find<ConnectionPanel>();
-            ((Toggle)panel.Get("_directConnectToggle")).isOn = true;
-            ((InputField)panel.Get("_ipAddress")).text = "127.0.0.1";
-            ((InputField)panel.Get("_port")).text = port;
-            Click("Play");
-        }
-
-        /// <summary>A client-only run: the menu's direct connect to a remote server played in-process.</summary>
-        private static RemoteServer ConnectToRemoteServer()
-        {
-            if (Find<ConnectionPanel>() == null)
-            {
-                Program.Boot();
-                Frames(0.1f);
-            }
-            var server = InProcessNetwork.Listen(7791);
-            Connect("7791");
-            Frames(0.5f);
-            return server;
         }
     }
 }

@@ -63,6 +63,30 @@ namespace FacilityManager.Tests
             Frames(0.5f);
         }
 
+        /// <summary>What a user does in the menu to join directly: the direct-connect toggle, address and port, Play.</summary>
+        protected static void DirectConnect(string address, string port)
+        {
+            var panel = Find<UI.ConnectionPanel>();
+            ((Toggle)panel.Get("_directConnectToggle")).isOn = true;
+            ((InputField)panel.Get("_ipAddress")).text = address;
+            ((InputField)panel.Get("_port")).text = port;
+            Click("Play");
+        }
+
+        /// <summary>A pure client: the menu's direct connect to a remote server played by the test.</summary>
+        protected static RemoteServer ConnectToRemote(ushort port)
+        {
+            if (Find<UI.ConnectionPanel>() == null)
+            {
+                Program.Boot();
+                Frames(0.1f);
+            }
+            var server = InProcessNetwork.Listen(port);
+            DirectConnect("127.0.0.1", port.ToString());
+            Frames(0.5f);
+            return server;
+        }
+
         protected static void WriteConfig(string version, string port = "7777", string maxPlayers = "20", string webhook = "none")
         {
             File.WriteAllText(ConfigPath,

@@ -41,21 +41,6 @@ namespace FacilityManager.Tests
             return client;
         }
 
-        /// <summary>A pure client: the menu's direct connect to a remote server played by the test.</summary>
-        private static RemoteServer ConnectToRemote(ushort port)
-        {
-            Program.Boot();
-            Frames(0.1f);
-            var server = InProcessNetwork.Listen(port);
-            var panel = Find<ConnectionPanel>();
-            ((Toggle)panel.Get("_directConnectToggle")).isOn = true;
-            ((InputField)panel.Get("_ipAddress")).text = "127.0.0.1";
-            ((InputField)panel.Get("_port")).text = port.ToString();
-            Click("Play");
-            Frames(0.3f);
-            return server;
-        }
-
         [Fact]
         public void HostingStartsTheServerSetsUpTheMapAndOpensTheLobby()
         {
@@ -160,21 +145,15 @@ namespace FacilityManager.Tests
         {
             Program.Boot();
             Frames(0.1f);
-            var panel = Find<ConnectionPanel>();
-            ((Toggle)panel.Get("_directConnectToggle")).isOn = true;
-            ((InputField)panel.Get("_port")).text = "7801";
-            Click("Play");
+            DirectConnect("", "7801");
             Assert.Equal(Localization.GetText("ip_address_empty"), Text("MessageDescription"));
             Click("MessageButton");
-            ((InputField)panel.Get("_ipAddress")).text = "127.0.0.1";
-            ((InputField)panel.Get("_port")).text = "";
-            Click("Play");
+            DirectConnect("127.0.0.1", "");
             Assert.Equal(Localization.GetText("port_empty"), Text("MessageDescription"));
             Click("MessageButton");
             Assert.False(NetworkClient.active);
 
-            ((InputField)panel.Get("_port")).text = "7801";
-            Click("Play");
+            DirectConnect("127.0.0.1", "7801");
             Assert.Equal(Localization.GetText("connecting_to_server"), Text("LoadingStatus"));
             Frames(0.5f);
             Assert.False(NetworkClient.active);
