@@ -23,9 +23,6 @@ namespace FacilityManager.Tests
         private static AdminPanelUI AdminUi => Find<AdminPanelUI>();
         private static T Ui<T>(string field) => (T)AdminUi.Get(field);
         private static Member Member(string name) => global::Game.Session.Members.First(m => m.Username == name);
-        private static Member HostMember => global::Game.Session.Members.First(m => m.Connection.connectionId == 0);
-        private static float Alpha(string name) => Find<CanvasGroup>(name).alpha;
-        private static string Text(string name) => Find<Text>(name).text;
 
         /// <summary>Hosts from the menu, lets "Bob" join from another instance and, when asked, signs in on the panel.</summary>
         private void HostWithBob(bool signIn = true)

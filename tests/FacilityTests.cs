@@ -20,21 +20,10 @@ namespace FacilityManager.Tests
 {
     public class FacilityTests : GameTest
     {
-        private static Member Host0 => Game.Session.GetMember(NetworkServer.localConnection);
-
-        /// <summary>Hosts from the menu and spawns the host's pawn as the given class.</summary>
-        private static HumanPlayer HostAs(PlayerClass playerClass)
-        {
-            Host();
-            Host0.SpawnAs(playerClass);
-            Frames(0.2f);
-            return (HumanPlayer)Host0.PlayerObject;
-        }
-
         /// <summary>Gives an item and selects its slot the way the inventory UI does.</summary>
         private static void Hold(HumanPlayer player, ItemType type, int variant = 0)
         {
-            Host0.AddItem(new ItemReference(type, variant));
+            HostMember.AddItem(new ItemReference(type, variant));
             EventBus<int>.Post("SelectInventorySlot", player.Inventory.Slots.Count() - 1);
             Frames(0.1f);
         }
@@ -114,12 +103,11 @@ namespace FacilityManager.Tests
         private static int Plays(string name) => Of<AudioSource>(name).PlayCount;
         private static string[] Triggers(string door) => Of<Animator>(door).Triggers.ToArray();
         private static Color Light(string button) => Of<Renderer>(button).materials[0].color;
-        private static string Text(string name) => Of<Text>(name).text;
 
         [Fact]
         public void ButtonWithinReachOpensItsDoorAndFlashesSuccess()
         {
-            var player = HostAs(PlayerClass.DClass);
+            var player = HostAs<HumanPlayer>(PlayerClass.DClass);
             PressE(player, "DoorButton");
             Assert.Equal(new[] { "Open" }, Triggers("Door"));
             Assert.Equal("door_open", Last("Door"));
@@ -132,7 +120,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void DoorIgnoresPressesWhileMovingAndButtonsNeedReach()
         {
-            var player = HostAs(PlayerClass.DClass);
+            var player = HostAs<HumanPlayer>(PlayerClass.DClass);
             Assert.Equal(new[] { "Open" }, Triggers("OpenOnStartDoor"));
             PressE(player, "DoorButton", distance: 3f);
             Assert.Empty(Triggers("Door"));
@@ -149,7 +137,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void CheckpointOpensOnceAndClosesAfterItsWaitTime()
         {
-            var player = HostAs(PlayerClass.DClass);
+            var player = HostAs<HumanPlayer>(PlayerClass.DClass);
             PressE(player, "CheckpointButton");
             Assert.Equal(new[] { "Open" }, Triggers("CheckpointDoor"));
             Assert.Equal("checkpoint", Last("Checkpoint"));
@@ -166,7 +154,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void KeycardSharingAFlagSwipesAndUnlocksTheReader()
         {
-            var player = HostAs(PlayerClass.DClass);
+            var player = HostAs<HumanPlayer>(PlayerClass.DClass);
             Hold(player, ItemType.Keycard, 0);
             Assert.IsType<Keycard>(player.Inventory.SelectedItem);
             PressE(player, "MaintenanceReader");
@@ -178,7 +166,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void ReadersDenyWithoutASharedFlagAndLetScpsInOnlyWhereAllowed()
         {
-            var player = HostAs(PlayerClass.DClass);
+            var player = HostAs<HumanPlayer>(PlayerClass.DClass);
             var tooltip = Find<TooltipMessage>().GetComponent<Text>();
             PressE(player, "WarheadReader"); // empty hand
             Assert.Equal((1, "access_denied"), (Plays("WarheadReader"), Last("WarheadReader")));
@@ -193,9 +181,9 @@ namespace FacilityManager.Tests
             Assert.Equal((4, "access_denied"), (Plays("WarheadReader"), Last("WarheadReader")));
             Assert.Empty(Triggers("WarheadDoor"));
 
-            Host0.SpawnAs(PlayerClass.Scp939);
+            HostMember.SpawnAs(PlayerClass.Scp939);
             Frames(0.2f);
-            var scp = Host0.PlayerObject;
+            var scp = HostMember.PlayerObject;
             PressE(scp, "WarheadReader");
             Assert.Equal((5, "access_denied"), (Plays("WarheadReader"), Last("WarheadReader")));
             PressE(scp, "MaintenanceReader");
@@ -206,7 +194,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void ElevatorCarriesWhoeverStandsInTheCabinToTheOtherFloor()
         {
-            var player = HostAs(PlayerClass.DClass);
+            var player = HostAs<HumanPlayer>(PlayerClass.DClass);
             var down = Named("DownTeleporter").transform;
             var up = Named("UpTeleporter").transform;
             var inSnapshot = (AudioMixerSnapshot)((GameObject)down.GetComponent<ElevatorTeleporter>().Get("_effectsZone"))
@@ -250,7 +238,7 @@ namespace FacilityManager.Tests
         public void WarheadPanelUnlocksByCardAndCountsDownUntilStopped()
         {
             using var webhook = new Webhook();
-            var guard = HostAs(PlayerClass.Guard);
+            var guard = HostAs<HumanPlayer>(PlayerClass.Guard);
             Assert.False(Panel("_startButton").activeSelf || Panel("_stopButton").activeSelf);
             Assert.Equal("Alpha Warhead: locked", Text("AwStatusText"));
             EventBus<int>.Post("SelectInventorySlot", 0);
@@ -285,11 +273,11 @@ namespace FacilityManager.Tests
             Program.Join(7777, "Other");
             Frames(0.2f);
             Click("StartRoundButton");
-            var other = Game.Session.Members.First(m => m != Host0);
-            Host0.SpawnAs(PlayerClass.Guard);
+            var other = Game.Session.Members.First(m => m != HostMember);
+            HostMember.SpawnAs(PlayerClass.Guard);
             other.SpawnAs(PlayerClass.Scp939);
             Frames(0.2f);
-            var guard = (HumanPlayer)Host0.PlayerObject;
+            var guard = (HumanPlayer)HostMember.PlayerObject;
             var scp = (LivingPlayer)other.PlayerObject;
             guard.SetHealth(5, PlayerClass.WaitingPlayer);
             StartWarheadFromPanel(guard);
@@ -322,7 +310,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void EvacShelterOpensOnlyDuringTheWarheadCountdown()
         {
-            var guard = HostAs(PlayerClass.Guard);
+            var guard = HostAs<HumanPlayer>(PlayerClass.Guard);
             Assert.Equal("Evacuation shelter: locked", Text("EvacStatusText"));
             EventBus<int>.Post("SelectInventorySlot", 0);
             Frames(0.1f);

@@ -51,6 +51,22 @@ namespace FacilityManager.Tests
 
         protected static void Click(string name) => Find<Button>(name).Click();
 
+        protected static string Text(string name) => Find<Text>(name).text;
+
+        protected static float Alpha(string name) => Find<CanvasGroup>(name).alpha;
+
+        /// <summary>The host's own member (connection 0) in the running session.</summary>
+        protected static Server.Member HostMember => global::Game.Session.GetMember(NetworkServer.localConnection);
+
+        /// <summary>Hosts from the menu and spawns the host's own player as the given class, as the admin panel would.</summary>
+        protected static T HostAs<T>(PlayerClass playerClass) where T : Behaviours.Player
+        {
+            Host();
+            HostMember.SpawnAs(playerClass);
+            Frames(0.3f);
+            return (T)HostMember.PlayerObject;
+        }
+
         /// <summary>What a user does in the menu to host: the port field, the Host toggle, Play.</summary>
         protected static void Host(string port = "7777")
         {

@@ -19,17 +19,6 @@ namespace FacilityManager.Tests
     {
         private const float Sensitivity = 3.55f;
 
-        private static Member HostMember => Game.Session.GetMember(NetworkServer.localConnection);
-
-        /// <summary>Hosts and spawns the host's own player as the admin panel would.</summary>
-        private static T SpawnHost<T>(PlayerClass playerClass) where T : Player
-        {
-            Host();
-            HostMember.SpawnAs(playerClass);
-            Frames(0.3f);
-            return (T)HostMember.PlayerObject;
-        }
-
         /// <summary>Another game instance joins and is spawned as the given class.</summary>
         private static Member Join(PlayerClass playerClass, out RemoteClient client)
         {
@@ -74,14 +63,12 @@ namespace FacilityManager.Tests
             Frames(seconds);
         }
 
-        private static string Text(string name) => Find<Text>(name).text;
-        private static float Alpha(string name) => Find<CanvasGroup>(name).alpha;
         private static int Count<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Length;
 
         [Fact]
         public void HumanWalksSprintsJumpsAndLooksAround()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             Place(player, Vector3.zero);
             var animator = player.GetComponent<Animator>();
             var steps = player.GetComponent<AudioSource>();
@@ -120,7 +107,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void BlockedPausedAndWalledPlayersStandStill()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             Place(player, new Vector3(0, 0, 8));
             var movement = player.GetComponent<HumanMovement>();
 
@@ -155,7 +142,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void SpectatorFliesAndGlidesToAStop()
         {
-            var spectator = SpawnHost<Spectator>(PlayerClass.Spectator);
+            var spectator = HostAs<Spectator>(PlayerClass.Spectator);
             Assert.Equal(new Vector3(0, 10, 0), spectator.transform.position);
             Input.SetAxis("Vertical", 1);
             Frames(0.5f);
@@ -176,7 +163,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void InventoryTakesSelectsDropsAndShowsItems()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             var inventory = player.Inventory;
             Assert.Equal(new[] { ItemType.Keycard, ItemType.Flashlight, ItemType.Battery }, inventory.Slots.Select(s => s.Item.Type));
 
@@ -250,7 +237,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void SelectedKeycardShowsItsTextureInHand()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             ClickSlot(0);
             Assert.Equal("Keycard2", player.GetComponentInChildren<PlayerRagdoll>().transform.Find("Keycard")
                 .GetComponent<MeshRenderer>().sharedMaterial.name);
@@ -259,7 +246,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void FlashlightDrainsWhileHeldAndReloadsFromABattery()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             var light = player.GetComponentInChildren<Light>();
             ClickSlot(1);
             var flashlight = player.Inventory.SelectedItem;
@@ -295,7 +282,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void HealKitHealsAfterFiveSecondsUpToTheMaximumAndEnds420J()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             HostMember.AddItem(new ItemReference(ItemType.HealKit, 0));
             HostMember.AddItem(new ItemReference(ItemType.HealKit, 0));
             player.Hurt(70, PlayerClass.Scp939);
@@ -325,7 +312,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void Scp420JShowsItsEffectAfterSixSeconds()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             HostMember.AddItem(new ItemReference(ItemType.Scp420J, 0));
             var volume = Find<FPAnimations>().transform.Find("Volume420J");
             ClickSlot(3);
@@ -342,7 +329,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void GrenadeIsThrownFarOrNearFromHeadHeight()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             Place(player, new Vector3(0, 0, 2), 90);
             HostMember.AddItem(new ItemReference(ItemType.Grenade, 0));
             HostMember.AddItem(new ItemReference(ItemType.Grenade, 0));
@@ -367,7 +354,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void GrenadeExplosionHurtsIgnitesPushesAndShows()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             Place(player, new Vector3(0, 0, 2));
             var human = (LivingPlayer)Join(PlayerClass.DClass, out _).PlayerObject;
             var scp = (LivingPlayer)Join(PlayerClass.Scp939, out _).PlayerObject;
@@ -404,7 +391,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void Scp173IsStoppedByAnOpenEyedLookInSightAndBlinks()
         {
-            var player = SpawnHost<HumanPlayer>(PlayerClass.Guard);
+            var player = HostAs<HumanPlayer>(PlayerClass.Guard);
             var scp = (Scp173)Join(PlayerClass.Scp173, out var client).PlayerObject;
             Place(player, new Vector3(0, 0, 6));
             Place(scp, new Vector3(0, 0, 8.5f));
@@ -448,7 +435,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void Scp173SnapsTheNeckOfAHumanInReach()
         {
-            var scp = SpawnHost<Scp173>(PlayerClass.Scp173);
+            var scp = HostAs<Scp173>(PlayerClass.Scp173);
             var human = Join(PlayerClass.Scientist, out var client);
             Place(scp, Vector3.zero);
             Place(human.PlayerObject, new Vector3(0, 0, 3.5f));
@@ -465,7 +452,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void Scp939BitesWithACooldownAndSeesOnlyMovingOrCloseHumans()
         {
-            var scp = SpawnHost<Scp939>(PlayerClass.Scp939);
+            var scp = HostAs<Scp939>(PlayerClass.Scp939);
             var human = (HumanPlayer)Join(PlayerClass.DClass, out var client).PlayerObject;
             Place(scp, Vector3.zero);
             Place(human, new Vector3(0, 0, 1.5f));
@@ -533,7 +520,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void HumanEscapingBecomesASpectatorAndEndsTheRound()
         {
-            var scp = SpawnHost<Scp939>(PlayerClass.Scp939);
+            var scp = HostAs<Scp939>(PlayerClass.Scp939);
             Place(scp, new Vector3(0, 0, -10));
             Assert.IsType<Scp939>(HostMember.PlayerObject);
             Assert.Equal(0, Game.Session.Summary.Escapes);

@@ -29,7 +29,6 @@ namespace FacilityManager.Tests
             File.Delete(ConfigPath); // the next boot starts from the template again
         }
 
-        private static string Text(string name) => Find<Text>(name).text;
         private static Member[] Members => Game.Session.Members.ToArray();
 
         /// <summary>Hosts from the menu and lets another instance join.</summary>
