@@ -101,8 +101,9 @@ namespace Mirror
             List<(FieldInfo field, MethodInfo hook)> found = new List<(FieldInfo field, MethodInfo hook)>();
             foreach (FieldInfo field in hierarchy.SelectMany(t => t.GetFields(flags)))
             {
-                string hookName = field.GetCustomAttribute<SyncVarAttribute>()?.hook;
-                if (field.GetCustomAttribute<SyncVarAttribute>() == null) continue;
+                SyncVarAttribute syncVar = field.GetCustomAttribute<SyncVarAttribute>();
+                if (syncVar == null) continue;
+                string hookName = syncVar.hook;
                 MethodInfo hook = string.IsNullOrEmpty(hookName) ? null
                     : hierarchy.SelectMany(t => t.GetMethods(flags)).FirstOrDefault(m => m.Name == hookName && m.GetParameters().Length == 2);
                 if (hook == null && !string.IsNullOrEmpty(hookName)) Debug.LogError($"SyncVar hook {hookName} not found on {type.Name}");

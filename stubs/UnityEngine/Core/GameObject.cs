@@ -147,9 +147,9 @@ namespace UnityEngine
             {
                 return transformComponent;
             }
-            foreach (object attribute in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            foreach (RequireComponent attribute in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in RequiredTypes(attribute))
+                foreach (Type required in new[] { attribute.m_Type0, attribute.m_Type1, attribute.m_Type2 })
                 {
                     if (required != null && !required.IsAbstract && required != typeof(Collider) && required != typeof(Component)
                         && GetComponent(required) == null)
@@ -164,25 +164,6 @@ namespace UnityEngine
                 mb.Activate();
             }
             return component;
-        }
-
-        // The Type-valued fields and properties of a [RequireComponent] attribute.
-        static IEnumerable<Type> RequiredTypes(object attribute)
-        {
-            foreach (var field in attribute.GetType().GetFields())
-            {
-                if (field.FieldType == typeof(Type))
-                {
-                    yield return (Type)field.GetValue(attribute);
-                }
-            }
-            foreach (var property in attribute.GetType().GetProperties())
-            {
-                if (property.PropertyType == typeof(Type) && property.GetIndexParameters().Length == 0)
-                {
-                    yield return (Type)property.GetValue(attribute);
-                }
-            }
         }
 
         // Creates and registers a component without messages or required components.
