@@ -84,6 +84,36 @@ namespace FacilityManager.Tests
             public void Dispose() => _listener.Close();
         }
 
+        /// <summary>The central server's stand-in as README starts it: npm's http-server on stubs/central-server at 127.0.0.1:8765.</summary>
+        private sealed class CentralStandIn : IDisposable
+        {
+            private readonly Process _process;
+
+            public CentralStandIn()
+            {
+                var root = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!File.Exists(Path.Combine(root.FullName, "FacilityManager.slnx")))
+                    root = root.Parent;
+                _process = Process.Start(new ProcessStartInfo("npx", "--yes http-server@14 stubs/central-server -a 127.0.0.1 -p 8765 -s")
+                    { WorkingDirectory = root.FullName });
+                var clock = Stopwatch.StartNew(); // the first start also installs it
+                while (!Listening() && !_process.HasExited && clock.Elapsed.TotalSeconds < 120)
+                    Thread.Sleep(200);
+            }
+
+            private static bool Listening()
+            {
+                try { using var client = new TcpClient("127.0.0.1", 8765); return true; }
+                catch (SocketException) { return false; }
+            }
+
+            public void Dispose()
+            {
+                _process.Kill(true);
+                _process.WaitForExit();
+            }
+        }
+
         private static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -140,6 +170,7 @@ namespace FacilityManager.Tests
         [Fact]
         public void ServerListComesFromTheCentralServerStandInAndAnEntryConnects()
         {
+            using var standIn = new CentralStandIn();
             Program.Boot(); // the scene's URLs: the stand-in of stubs/central-server on 127.0.0.1:8765 (README)
             Until(() => Entries.Length == 2);
             Assert.Equal("", Status);
@@ -246,6 +277,8 @@ namespace FacilityManager.Tests
             Assert.Equal(0.25f, AudioListener.volume);
             Assert.Equal(0, QualitySettings.vSyncCount);
             Assert.Equal(60, Application.targetFrameRate);
+            Assert.Equal((0, 0), (Find<Dropdown>("Quality").value, QualitySettings.GetQualityLevel()));
+            Assert.Equal((0, 1280, 720), (Find<Dropdown>("Resolution").value, Screen.width, Screen.height));
             Assert.Equal(2, Find<Dropdown>("FramerateLimiter").value);
             Assert.False(Find<Toggle>("Vsync").isOn);
             Assert.True(Find<Toggle>("DebugFps").isOn);

@@ -228,6 +228,8 @@ namespace UnityEngine
             Physics.ResetState();
             Input.Clear();
             Time.ResetTime();
+            Screen.Reset();
+            QualitySettings.Reset();
             Application.QuitRequested = false;
             Application.OpenedUrls.Clear();
             Cursor.visible = true;

@@ -1,4 +1,5 @@
 // Stand-in for Unity's display settings: Screen, Resolution, FullScreenMode, QualitySettings (no real window; values are kept).
+// As Unity does, the chosen resolution and quality level are kept between runs (here in the PlayerPrefs file) and read back at start.
 using System;
 
 namespace UnityEngine
@@ -29,7 +30,8 @@ namespace UnityEngine
             new Resolution { width = 1920, height = 1080, refreshRate = 60 }
         };
 
-        private static Resolution _current = Supported[Supported.Length - 1];
+        private const string WidthKey = "Screenmanager Resolution Width", HeightKey = "Screenmanager Resolution Height";
+        private static Resolution _current = Stored();
         private static FullScreenMode _mode = FullScreenMode.FullScreenWindow;
 
         public static int width => _current.width;
@@ -60,7 +62,19 @@ namespace UnityEngine
             }
             _current = new Resolution { width = width, height = height, refreshRate = _current.refreshRate };
             _mode = fullscreenMode;
+            PlayerPrefs.SetInt(WidthKey, width);
+            PlayerPrefs.SetInt(HeightKey, height);
         }
+
+        // What a new process starts with: the kept resolution, else the largest.
+        private static Resolution Stored()
+        {
+            Resolution largest = Supported[Supported.Length - 1];
+            return new Resolution { width = PlayerPrefs.GetInt(WidthKey, largest.width), height = PlayerPrefs.GetInt(HeightKey, largest.height),
+                refreshRate = largest.refreshRate };
+        }
+
+        internal static void Reset() => _current = Stored();
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -71,7 +85,8 @@ namespace UnityEngine
     public static class QualitySettings
     {
         private static readonly string[] Levels = { "Low", "Medium", "High" };
-        private static int _level = Levels.Length - 1;
+        private const string LevelKey = "UnityGraphicsQuality";
+        private static int _level = PlayerPrefs.GetInt(LevelKey, Levels.Length - 1);
         private static int _vSyncCount = 1;
 
         public static string[] names => (string[])Levels.Clone();
@@ -81,7 +96,11 @@ namespace UnityEngine
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
         {
             _level = Math.Clamp(index, 0, Levels.Length - 1);
+            PlayerPrefs.SetInt(LevelKey, _level);
         }
+
+        // What a new process starts with: the kept level, else the highest.
+        internal static void Reset() => _level = PlayerPrefs.GetInt(LevelKey, Levels.Length - 1);
 
         // 0 = no vsync, 1..4 = wait for that many vertical blanks.
         public static int vSyncCount
