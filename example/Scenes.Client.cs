@@ -29,6 +29,7 @@ namespace FacilityManager.Example
             BuildHealthbar(c);
             var tooltip = Ui<TooltipMessage>("Tooltip", c).Set("animationDuration", 1f).Set("interpolation", Linear())
                 .Set("fadeOutColor", Color.clear).Set("fadeInColor", Color.white);
+            tooltip.GetComponent<Text>().color = Color.clear;
             BuildUseItemUI(c);
             var stats = Ui<RoundStats>("RoundStats", c);
             var onSpawn = Fader("OnSpawn", stats.transform);

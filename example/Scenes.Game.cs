@@ -46,11 +46,15 @@ namespace FacilityManager.Example
             Add<GameSession>(game).Set("_adminPanel", admin);
 
             var lamps = new[] { MakeLamp(new Vector3(0, 3, 0)), MakeLamp(new Vector3(10, 3, 0)) };
+            var ezLamp = Mat("EzLamp");
+            ezLamp.SetColor("_EmissionColor", Color.white); // the onColor, as PowerManager.OnDestroy leaves it
             var power = Add<PowerManager>(game).Set("_animationDuration", 1f).Set("_animationCurve", Linear())
-                .Set("offColor", Color.black).Set("onColor", Color.white).Set("_ezLampMaterial", Mat("EzLamp"))
+                .Set("offColor", Color.black).Set("onColor", Color.white).Set("_ezLampMaterial", ezLamp)
                 .Set("_lamps", lamps).Set("_switchingTime", 1f);
 
-            var zone = Obj("ExplosionZone", null, typeof(ExplosionZone), typeof(NetworkIdentity));
+            // The warhead's blast kills every class at its full health (SCP-173 has the most, 2000).
+            var zone = Obj("ExplosionZone", null, typeof(NetworkIdentity));
+            Add<ExplosionZone>(zone).Set("damageCount", 2000);
             Box(zone, new Vector3(500, 200, 500), true);
             var panel = Obj("WarheadPanel", g).transform;
             Add<WarheadManager>(game).Set("readyText", Label("WarheadReady", panel))
@@ -185,11 +189,12 @@ namespace FacilityManager.Example
             where TPlayer : LivingPlayer where TMovement : MovementBehaviour where TRagdoll : RagdollBehaviour
         {
             var go = LivingPrefab<TPlayer, TMovement, TRagdoll>(playerClass, maxHealth, new ItemReference[0]);
-            go.GetComponent<TPlayer>().Set("_attackMask", (LayerMask)(1 << PlayerLayer)).Set("_attackDistance", 2.5f);
+            // Walls (default layer) in between block an attack as they block a look.
+            go.GetComponent<TPlayer>().Set("_attackMask", (LayerMask)(1 << PlayerLayer | 1 << DefaultLayer)).Set("_attackDistance", 2.5f);
             if (go.GetComponent<TPlayer>() is Scp173 scp173)
-                scp173.Set("_neckSnapAudio", Ui<AudioSource>("NeckSnapAudio", go.transform));
+                scp173.Set("_neckSnapAudio", Sound("NeckSnapAudio", go.transform));
             if (go.GetComponent<TRagdoll>() is SculptureRagdollBehaviour sculpture)
-                sculpture.Set("_movingAudio", Ui<AudioSource>("MovingAudio", go.transform));
+                sculpture.Set("_movingAudio", Sound("MovingAudio", go.transform));
             return Prefab(go);
         }
 
@@ -217,6 +222,7 @@ namespace FacilityManager.Example
         {
             var go = Obj("Grenade", null, typeof(Rigidbody), typeof(AudioSource), typeof(NetworkIdentity));
             go.tag = Tags.ThrownGrenade;
+            go.GetComponent<AudioSource>().clip = Clip("grenade_impact");
             Box(go, Vector3.one * 0.2f);
             var effects = Obj("ExplosionEffect", go.transform, typeof(Light), typeof(VisualEffect));
             Add<GrenadeEntity>(go).Set("_farThrowDirection", new Vector3(0, 3, 10)).Set("_nearThrowDirection", new Vector3(0, 2, 3))

@@ -12,7 +12,7 @@ namespace FacilityManager.Example
     public static partial class Scenes
     {
         public const string Menu = "Menu", Game = "Game";
-        private const int PlayerLayer = 8, GroundLayer = 9, BodyLayer = 10;
+        private const int DefaultLayer = 0, PlayerLayer = 8, GroundLayer = 9, BodyLayer = 10;
 
         public static void Register()
         {
@@ -92,6 +92,14 @@ namespace FacilityManager.Example
         }
 
         private static AudioClip Clip(string name) => AudioClip.Create(name, 4410, 1, 44100, false);
+
+        /// <summary>An audio source with a placeholder clip of its own name, for sounds the code plays with Play().</summary>
+        private static AudioSource Sound(string name, Transform parent)
+        {
+            var source = Ui<AudioSource>(name, parent);
+            source.clip = Clip(name);
+            return source;
+        }
 
         private static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
 

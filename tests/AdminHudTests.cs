@@ -222,6 +222,7 @@ namespace FacilityManager.Tests
             Assert.Equal(new[] { 1f, 0.6f }, lamps.Select(l => l.intensity));
             Frames(0.6f);
             Assert.InRange(lamps[0].intensity, 0.05f, 0.95f);
+            Assert.InRange(glow.GetColor("_EmissionColor").r, 0.05f, 0.95f); // fading from the lit colour
             Frames(1.2f);
             Assert.Equal(new[] { 0f, 0f }, lamps.Select(l => l.intensity));
             Assert.Equal(Color.black, glow.GetColor("_EmissionColor"));
@@ -323,6 +324,7 @@ namespace FacilityManager.Tests
                 Command("GiveItem");
             var tooltip = Find<Text>("Tooltip");
             Assert.Equal(Localization.GetText("full_inventory"), tooltip.text);
+            Assert.InRange(tooltip.color.a, 0.05f, 0.95f); // fading in
             Frames(1.1f);
             Assert.Equal(Color.white, tooltip.color);
             Frames(4f);

@@ -279,7 +279,6 @@ namespace FacilityManager.Tests
             Frames(0.2f);
             var guard = (HumanPlayer)HostMember.PlayerObject;
             var scp = (LivingPlayer)other.PlayerObject;
-            guard.SetHealth(5, PlayerClass.WaitingPlayer);
             StartWarheadFromPanel(guard);
             Frames(72f, 0.5f);
             Assert.InRange(SecondsLeft, 11, 30);
@@ -301,7 +300,7 @@ namespace FacilityManager.Tests
             Frames(12f, 0.5f);
             Assert.Equal(WarheadManager.State.Detonated, Game.Warhead.CurrentState);
             Assert.NotNull(Find<ExplosionZone>());
-            Assert.Equal(1490, scp.Health);
+            Assert.False(scp); // the blast kills every class at full health
             Assert.False(guard);
             Assert.Contains("Explode", Find<FPAnimations>().GetComponent<Animator>().Triggers);
             Assert.Equal("HUMAN WON", Text("WinnerText"));

@@ -454,6 +454,10 @@ namespace FacilityManager.Tests
         {
             var scp = HostAs<Scp939>(PlayerClass.Scp939);
             var human = (HumanPlayer)Join(PlayerClass.DClass, out var client).PlayerObject;
+            Place(scp, new Vector3(0, 0, 8.5f));
+            Place(human, new Vector3(0, 0, 10.7f)); // behind the wall, within reach
+            Click(0);
+            Assert.Equal(100, human.Health);
             Place(scp, Vector3.zero);
             Place(human, new Vector3(0, 0, 1.5f));
             Click(0);

@@ -157,6 +157,12 @@ namespace FacilityManager.Tests
             Frames(0.5f);
             Assert.False(NetworkClient.active);
             Assert.Equal(0f, Find<CanvasGroup>("ConnectingPanel").alpha);
+
+            InProcessNetwork.Listen(7801); // a listener is on this machine: another address does not reach it
+            DirectConnect("203.0.113.9", "7801");
+            Frames(0.5f);
+            Assert.False(NetworkClient.active);
+            Assert.Equal(0f, Find<CanvasGroup>("ConnectingPanel").alpha);
         }
 
         [Fact]

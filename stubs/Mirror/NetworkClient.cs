@@ -102,11 +102,13 @@ namespace Mirror
         }
 
         // A pure client: next frame it is connected to the RemoteServer listening on `port`, or refused.
+        // Listeners are on this machine, so only this machine's addresses reach them.
         internal static void Connect(string address, ushort port)
         {
             Begin();
             Debug.Log($"Client connecting to {address}:{port}");
-            RemoteServer server = InProcessNetwork.FindRemoteServer(port);
+            bool thisMachine = address is "127.0.0.1" or "::1" || address.Equals("localhost", StringComparison.OrdinalIgnoreCase);
+            RemoteServer server = thisMachine ? InProcessNetwork.FindRemoteServer(port) : null;
             NetworkConnectionToServer toServer = server?.Accept(address);
             connection = toServer;
             NetworkLoop.ToClient(() =>
