@@ -86,7 +86,7 @@ namespace UnityEngine
     {
         private static readonly string[] Levels = { "Low", "Medium", "High" };
         private const string LevelKey = "UnityGraphicsQuality";
-        private static int _level = PlayerPrefs.GetInt(LevelKey, Levels.Length - 1);
+        private static int _level = Stored();
         private static int _vSyncCount = 1;
 
         public static string[] names => (string[])Levels.Clone();
@@ -100,7 +100,9 @@ namespace UnityEngine
         }
 
         // What a new process starts with: the kept level, else the highest.
-        internal static void Reset() => _level = PlayerPrefs.GetInt(LevelKey, Levels.Length - 1);
+        private static int Stored() => PlayerPrefs.GetInt(LevelKey, Levels.Length - 1);
+
+        internal static void Reset() => _level = Stored();
 
         // 0 = no vsync, 1..4 = wait for that many vertical blanks.
         public static int vSyncCount
