@@ -147,9 +147,9 @@ namespace FacilityManager
                     yield break;
                 }
 
-                // At 10 seconds left, TryStopCountdown stops working and clients start blinking
-                // the progress ring.
-                if (_time.Second == 10 && _time.Minute == 0)
+                // From 10 seconds left (the once-a-second sample can skip the tenth second itself),
+                // TryStopCountdown stops working and clients start blinking the progress ring, once.
+                if (!_detonationInevitable && _time.Second <= 10 && _time.Minute == 0)
                 {
                     _detonationInevitable = true;
                     RpcBlinkProgress(true);

@@ -208,9 +208,11 @@ namespace FacilityManager.Tests
         public void PowerSwitchesDarkenAndRestoreEveryLamp()
         {
             HostWithBob();
-            var lamps = Object.FindObjectsOfType<Lamp>().Select(l => l.GetComponent<Light>()).ToArray();
+            var switches = Object.FindObjectsOfType<Lamp>();
+            var lamps = switches.Select(l => l.GetComponent<Light>()).ToArray();
             lamps[1].intensity = 0.6f;
             var glow = (Material)global::Game.Power.Get("_ezLampMaterial");
+            switches[0].SwitchToState(true); // as a client that joined while the power was off hears it return
 
             Command("EnablePower"); // already on: dropped
             Frames(2.5f);
@@ -231,6 +233,14 @@ namespace FacilityManager.Tests
             Frames(2.2f);
             Assert.Equal(new[] { 1f, 0.6f }, lamps.Select(l => l.intensity));
             Assert.Equal(Color.white, glow.GetColor("_EmissionColor"));
+
+            switches[1].SwitchToState(false);
+            Frames(0.5f);
+            switches[1].SwitchToState(false); // again, mid-fade
+            Frames(1.2f);
+            switches[1].SwitchToState(true);
+            Frames(1.2f);
+            Assert.Equal(0.6f, lamps[1].intensity);
         }
 
         // ---- 4. Pause menu ----
@@ -298,6 +308,7 @@ namespace FacilityManager.Tests
             Frames(0.3f);
             Assert.Equal("YOU ARE Guard", Text("YouAreText"));
             Assert.Equal(1, Alpha("OnSpawn"));
+            var onSpawn = Find<CanvasGroup>("OnSpawn").gameObject;
 
             Pick(HostMember.Username);
             Ui<InputField>("_healthValue").text = "0";
@@ -312,6 +323,8 @@ namespace FacilityManager.Tests
             Frames(0.3f);
             Assert.Equal("NOBODY WON", Text("WinnerText"));
             Assert.Equal(1, Alpha("OnRoundEnd"));
+            Frames(8f); // the round ended just after the spawn: its notice goes too
+            Assert.False(onSpawn.activeSelf);
         }
 
         [Fact]

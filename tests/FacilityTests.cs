@@ -264,6 +264,11 @@ namespace FacilityManager.Tests
             Assert.Equal(Color.white, LampColor);
             Assert.Equal("detonation_canceled", Last("WarheadAudio"));
             Assert.Equal(WarheadManager.State.Idle, Game.Warhead.CurrentState);
+
+            PressE(guard, "WarheadStartButton");
+            Frames(95f, 0.37f); // slow frames: the once-a-second sample goes from 11 to 9
+            PressE(guard, "WarheadStopButton");
+            Assert.Equal("COUNTING DOWN", Text("WarheadReady"));
         }
 
         [Fact]

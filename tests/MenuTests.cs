@@ -124,9 +124,9 @@ namespace FacilityManager.Tests
         }
 
         /// <summary>Starts the game with StreamingAssets/servers_override.txt pointing at baseUrl (read in CentralServer.Awake).</summary>
-        private static void BootWithOverride(string baseUrl)
+        private static void BootWithOverride(string baseUrl, string newline = "\n")
         {
-            File.WriteAllText(OverridePath, $"{baseUrl}servers.txt\n{baseUrl}version.txt");
+            File.WriteAllText(OverridePath, $"{baseUrl}servers.txt{newline}{baseUrl}version.txt{newline}");
             try { Program.Boot(); }
             finally { File.Delete(OverridePath); }
         }
@@ -190,7 +190,7 @@ namespace FacilityManager.Tests
         public void OverrideFileListSkipsBlankLinesReusesEntriesAndReportsAnEmptyList()
         {
             using var central = new Central { Servers = "A\\\\\\10.0.0.1\\\\\\7001\n\nB\\\\\\10.0.0.2\\\\\\7002\nC\\\\\\10.0.0.3\\\\\\7003\n" };
-            BootWithOverride(central.Url);
+            BootWithOverride(central.Url, "\r\n"); // saved with Windows line endings
             Until(() => Entries.Length == 3);
             Assert.Equal("", Status);
             Assert.Equal(new[] { "A", "B", "C" }, Titles);
@@ -341,6 +341,9 @@ namespace FacilityManager.Tests
             Assert.Equal("Ohne", Find<Dropdown>("FramerateLimiter").options[0].text);
             Assert.Equal("Low", Find<Dropdown>("Quality").options[0].text); // English: the language lacks the key
             Assert.Equal("no_such_text", Localization.GetText("no_such_text")); // in no language: the key
+            Object.Destroy(new GameObject("Copy").AddComponent<Localization>()); // a copy leaves the first in place
+            Frames(0.1f);
+            Assert.Equal("Spielen", Localization.GetText("mmenu_play"));
 
             PlayerPrefs.SetString(Language.StringId, "Klingon"); // no such file: back to English, saved
             Program.Boot();

@@ -409,10 +409,19 @@ namespace FacilityManager.Tests
             Assert.Equal(0.4f, WaitForBlink(scp), 1);
             Frames(0.2f);
             Assert.True(scp.Movement.IsMovementBlocked);
-
-            client.Disconnect();
+            var second = (Scp173)Join(PlayerClass.Scp173, out var secondClient).PlayerObject;
+            Place(scp, new Vector3(0, 0, 3)); // the first listed is behind the human
+            Place(second, new Vector3(0, 0, 8.5f));
+            Assert.True(second.Movement.IsMovementBlocked);
+            scp.Hurt(5000, PlayerClass.Guard); // the first listed is dead, its member yet to respawn
             Frames(0.2f);
-            Assert.Equal("Scp173Contained", Find<AudioSource>("AnnouncerAudio").LastPlayed.name);
+            Assert.True(second.Movement.IsMovementBlocked);
+
+            var announcer = Find<AudioSource>("AnnouncerAudio");
+            int said = announcer.PlayCount;
+            secondClient.Disconnect();
+            Frames(0.2f);
+            Assert.Equal((said + 1, "Scp173Contained"), (announcer.PlayCount, announcer.LastPlayed.name));
         }
 
         /// <summary>Steps through the next blink (all eyes shut: the look no longer holds SCP-173); returns how long it lasted.</summary>
@@ -504,13 +513,14 @@ namespace FacilityManager.Tests
             Assert.InRange(Find<Image>("HealthBarProgress").fillAmount, 0.69f, 0.74f);
 
             player.Hurt(100, PlayerClass.Scp939);
+            player.Hurt(10, PlayerClass.Scp173); // a second hit in the same frame: dead already
             Frames(0.5f);
             Assert.Equal("HP: 0", Text("HealthText"));
             Assert.False(player);
             Assert.Equal(1, Alpha("DeathScreen"));
             Assert.True(model);
             Assert.Null(model.transform.parent);
-            Assert.Contains(new SessionSummary.Kill(PlayerClass.Scp939, HostMember.Class), Game.Session.Summary.Kills);
+            Assert.Equal(new SessionSummary.Kill(PlayerClass.Scp939, HostMember.Class), Game.Session.Summary.Kills.Single());
             Assert.Equal(SessionState.Finished, Game.Session.State);
             Frames(3.9f);
             Assert.Equal(0, Alpha("DeathScreen"));

@@ -19,6 +19,8 @@ namespace FacilityManager.Behaviours
         [SerializeField]
         private LayerMask _interactionMask;
 
+        private bool _isDead;
+
         public int Health { get; private set; }
         public int MaxHealth { get; private set; }
         
@@ -137,7 +139,11 @@ namespace FacilityManager.Behaviours
         /// </summary>
         public void Die(PlayerClass attacker)
         {
-            // Die is not guarded, so setting health to 0 again on a removed player runs it again.
+            // A player dies once: further hits before the object is destroyed change nothing.
+            if (_isDead)
+                return;
+            _isDead = true;
+
             connectionToClient.Send(new DisplayDeathMessage());
             NetworkServer.RemovePlayerForConnection(connectionToClient, true);
             Game.Session.Summary.Kills.Add(new SessionSummary.Kill(attacker, _properties.Class));

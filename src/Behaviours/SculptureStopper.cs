@@ -38,7 +38,8 @@ namespace FacilityManager.Behaviours
             
             foreach (Member member in Game.Session.Members)
             {
-                if (member.Class != PlayerClass.Scp173)
+                // A dead SCP-173's member keeps its class, with no player object, until it respawns.
+                if (member.Class != PlayerClass.Scp173 || member.PlayerObject == null)
                     continue;
 
                 _center = _player.RagdollBehaviour.Ragdoll.CameraPosition;
@@ -47,10 +48,10 @@ namespace FacilityManager.Behaviours
                 // from the camera toward that point.
                 Vector3 targetDirection = (member.PlayerObject.transform.position + new Vector3(0f, 1.3f, 0f) - _center).normalized;
 
-                // A dot below 0.6 means the target is outside the view cone; this returns from the
-                // whole method rather than skipping to the next member.
+                // A dot below 0.6 means the target is outside the view cone; the next member is
+                // checked.
                 if (Vector3.Dot(_direction, targetDirection) < 0.6f)
-                    return;
+                    continue;
                 
                 // Only the first hit counts, so any wall or player in between blocks the look.
                 if (Physics.Raycast(_center, targetDirection, out var raycastHit, _lookDistance))

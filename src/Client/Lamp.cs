@@ -14,11 +14,13 @@ namespace FacilityManager.Client
         [SerializeField] private AnimationCurve _enablingCurve;
 
         private float _lastIntensity;
+        private bool _isLit = true;
         private Light _light;
 
         private void Start()
         {
             _light = GetComponent<Light>();
+            _lastIntensity = _light.intensity;
         }
 
         public void SwitchToState(bool enabled)
@@ -35,14 +37,17 @@ namespace FacilityManager.Client
 
         private System.Collections.IEnumerator DisableLight()
         {
-            // This value is saved so that enabling can return to it. If the light is enabled
-            // before ever being disabled, this is 0 and the light stays dark.
-            _lastIntensity = _light.intensity;
+            // This value is saved so that enabling can return to it, only while the light is fully
+            // lit: switching off again while off or mid-fade keeps the intensity saved before.
+            if (_isLit)
+                _lastIntensity = _light.intensity;
+            _isLit = false;
+            float fadeFrom = _light.intensity;
 
             for (float t = 0; t < 1f; t += (Time.deltaTime / _animationDuration))
             {
                 // LerpUnclamped lets curve values outside 0 to 1 overshoot, for a flicker.
-                _light.intensity = Mathf.LerpUnclamped(_lastIntensity, 0, _disablingCurve.Evaluate(t));
+                _light.intensity = Mathf.LerpUnclamped(fadeFrom, 0, _disablingCurve.Evaluate(t));
                 yield return null;
             }
 
@@ -58,6 +63,7 @@ namespace FacilityManager.Client
             }
 
             _light.intensity = _lastIntensity;
+            _isLit = true;
         }
 
     }

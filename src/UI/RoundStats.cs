@@ -26,13 +26,13 @@ namespace FacilityManager.UI {
 
 		/// <summary>
 		/// Both notices share this component's coroutines, so StopAllCoroutines cancels whichever
-		/// notice is showing before the new one starts; the cancelled notice keeps its object
-		/// active.
+		/// notice is showing before the new one starts, and the cancelled notice is hidden with it.
 		/// </summary>
 		private void OnPlayerSpawned() {
 			_onSpawn.gameObject.SetActive(true);
 			_youAreText.text = "YOU ARE " + ClientManager.LocalPlayer.Class;
 			StopAllCoroutines();
+			_onRoundEnd.gameObject.SetActive(false);
 			StartCoroutine(ShowSpawnCoroutine());
 		}
 
@@ -40,6 +40,7 @@ namespace FacilityManager.UI {
 			_onRoundEnd.gameObject.SetActive(true);
 			_winnerText.text = $"{winner} WON";
 			StopAllCoroutines();
+			_onSpawn.gameObject.SetActive(false);
 			StartCoroutine(ShowEndRoundCoroutine());
 		}
 

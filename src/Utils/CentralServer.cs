@@ -26,7 +26,7 @@ namespace FacilityManager.Utils
             Debug.Log("Found central server overrides");
             var data = File
                 .ReadAllText(serversFile)
-                .Split('\n');
+                .Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
             _fetchServersUrl = data[0];
             _getVersionUrl = data[1];
         }

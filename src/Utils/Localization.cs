@@ -43,7 +43,9 @@ namespace FacilityManager.Utils {
 		}
 
 		private void OnDestroy() {
-			_singleton = null;
+			if(_singleton == this) {
+				_singleton = null;
+			}
 		}
 
         /// <summary>

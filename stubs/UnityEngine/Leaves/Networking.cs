@@ -163,7 +163,8 @@ namespace UnityEngine.Networking
         {
             try
             {
-                if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
+                // A line break or tab left on the URL makes it malformed; Uri alone would trim it away.
+                if (url.IndexOfAny(new[] { '\r', '\n', '\t' }) >= 0 || !Uri.TryCreate(url, UriKind.Absolute, out var uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
                 {
                     Finish(Result.ConnectionError, "Cannot resolve destination host", 0);
                     return;
