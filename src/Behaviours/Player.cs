@@ -19,7 +19,7 @@ namespace FacilityManager.Behaviours
 
         public override void OnStopServer()
         {
-            base.OnStopClient();
+            base.OnStopServer();
             Member.PlayerObject = null;
         }
 

@@ -186,8 +186,10 @@ namespace FacilityManager.Server
 
                     // Content holds the room name, and the player is placed one unit behind the
                     // room's origin in the room's local space.
-                    var targetRoomPosition = Game.RoomRegistry
-                        .GetRoom(message.Content).transform.TransformPoint(0, 0, -1);
+                    var targetRoom = Game.RoomRegistry.GetRoom(message.Content);
+                    // A name that no room has is ignored.
+                    if (targetRoom == null) { break; }
+                    var targetRoomPosition = targetRoom.transform.TransformPoint(0, 0, -1);
 
                     playerTransform.RpcTeleport(targetRoomPosition);
                     break;

@@ -92,7 +92,7 @@ namespace FacilityManager.Server
             WWWForm form = new WWWForm();
             form.AddField("content", message);
 
-            var webhook = UnityWebRequest.Post(webhookUrl, form);
+            using var webhook = UnityWebRequest.Post(webhookUrl, form);
             yield return webhook.SendWebRequest();
         }
     }

@@ -71,6 +71,8 @@ namespace FacilityManager.UI {
 		}
 
 		public void Authorize() {
+			// Filled anew on each attempt, so a retry after a wrong password lists each room once.
+			_selectedRoom.options.Clear();
 			foreach(var room in Game.RoomRegistry.List) {
 				_selectedRoom.options.Add(new Dropdown.OptionData(room.Name));
 			}

@@ -49,6 +49,7 @@ namespace FacilityManager.UI {
 				_healthBarProgress.fillAmount = Mathf.Lerp(startValue, goalValue, interpolationCurve.Evaluate(i));
 				yield return null;
 			}
+			_healthBarProgress.fillAmount = goalValue;
 		}
 
 		private void OnPlayerSpawned() {

@@ -36,8 +36,7 @@ namespace FacilityManager.UI
             // zeroColor and fillColor.
             var goalValue = Color.Lerp(zeroColor, fillColor, _goalValue);
 
-            // The loop stops before i reaches 1 and no final color is set, so the color ends on
-            // the last curve sample.
+            // The loop stops before i reaches 1, so the exact goal color is set after it.
             for (float i = 0; i < 1; i += Time.deltaTime / AnimationDuration)
             {
                 uiGraphic.color = Color.Lerp(
@@ -47,6 +46,7 @@ namespace FacilityManager.UI
 
                 yield return null;
             }
+            uiGraphic.color = goalValue;
         }
     }
 }

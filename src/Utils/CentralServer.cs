@@ -47,7 +47,7 @@ namespace FacilityManager.Utils
         /// </summary>
         private IEnumerator FetchData(string url, Action<FetchResult, string> onReceiveHandler)
         {
-            var postRequest = UnityWebRequest.Get(url);
+            using var postRequest = UnityWebRequest.Get(url);
             yield return postRequest.SendWebRequest();
 
             if (postRequest.isNetworkError || postRequest.isHttpError)

@@ -89,9 +89,9 @@ namespace FacilityManager.Utils
   
         public void Disconnect()
         {
-            // Only disposes after a successful activity update, because Connected is set only
-            // there.
-            if(CurrentState == State.Connected)
+            // Disposes whenever the client was created, whether or not an activity update
+            // succeeded.
+            if(_discord != null)
                 _discord.Dispose();
         }
 

@@ -53,10 +53,13 @@ namespace FacilityManager.Utils {
 			// Colons in the time are replaced with dots, e.g. 14:05:09 becomes 14.05.09.
 			string path = _screenshotFolder + "/" + dateTime.ToShortDateString().Replace("/", ".") + " " + dateTime.ToLongTimeString().Replace(":", ".") + ".png";
 			Debug.Log("Saving screenshot to folder = " + path);
-			File.WriteAllBytes(path, texture.EncodeToPNG());
-			Debug.Log("Screenshot saved!");
-			// After encoding, the texture is destroyed to free its memory.
-			Destroy(texture);
+			try {
+				File.WriteAllBytes(path, texture.EncodeToPNG());
+				Debug.Log("Screenshot saved!");
+			} finally {
+				// After encoding, the texture is destroyed to free its memory, even if writing failed.
+				Destroy(texture);
+			}
 		}
 
 		private void CreateScreenshotFolder() {

@@ -69,9 +69,9 @@ namespace FacilityManager.PluginApi.Loader
 
             PluginInfo pluginInfo = pluginInstance.GetInfo();
 
-            // Only an exact API level of 40101 is accepted; anything else is rejected and never
-            // initialized.
-            if (pluginInfo.ApiCompatibilityLevel != 40101)
+            // Only the exact API level of Api.CompatibilityLevel is accepted; anything else is
+            // rejected and never initialized.
+            if (pluginInfo.ApiCompatibilityLevel != Api.CompatibilityLevel)
             {
                 Debug.LogError($"[Plugin Loader] {pluginType.FullName} is incompatible with current game API.");
                 return;
