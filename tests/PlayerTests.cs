@@ -392,7 +392,7 @@ namespace FacilityManager.Tests
         public void Scp173IsStoppedByAnOpenEyedLookInSightAndBlinks()
         {
             var player = HostAs<HumanPlayer>(PlayerClass.Guard);
-            var scp = (Scp173)Join(PlayerClass.Scp173, out var client).PlayerObject;
+            var scp = (Scp173)Join(PlayerClass.Scp173, out _).PlayerObject;
             Place(player, new Vector3(0, 0, 6));
             Place(scp, new Vector3(0, 0, 8.5f));
             Assert.Equal(0.4f, WaitForBlink(scp), 1);
